@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace PelraRen.Input
+{
+    public partial class AAxis2D : MonoBehaviour, IAxis2D
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace PelraRen.Input.Oculus
+{	
+	/// <summary>
+	/// Empty stub with no behaviour of its own.
+	/// </summary>
+	public class OculusTouch : AButton
+	{	
+	}
+}

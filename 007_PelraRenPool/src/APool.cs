@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using UnityEngine;
+using PelraRen.Utility;
+
+namespace PelraRen.Pool
+{
+    /// <summary>
+    /// Base implementation of the <see cref="IPool"/> interface.
+    /// </summary>
+    public partial class APool : MonoBehaviour, IPool
+    {
+        public APool()
+        {
+            times = 1;
+        }
+
+        /// <summary>
+        /// Sets index to -1 so the first Get() advances it to 0 and returns the first item.
+        /// </summary>
+        protected virtual void Awake()
+        {
+            index = -1;
+
+            NoDebug.Assert(poolObjects.Count > 0, "Empty pool", this);
+           
+            if (shuffleTimes > 0)
+            {
+                ShuffleItems();
+            }
+        }
+
+        private void ShuffleItems()
+        {
+            // Runs shuffleTimes swaps, cycling the swap slot through the list; with 3 items and
+            // shuffleTimes 5, slots 0,1,2,0,1 are each swapped with a random slot.
+            for (int j = 0; j < shuffleTimes; j++)
+            {
+                var swapping = j % poolObjects.Count;
+                var x = poolObjects[swapping];
+                var like_its_hot = Random.Range(0, poolObjects.Count);
+                poolObjects[swapping] = poolObjects[like_its_hot];
+                poolObjects[like_its_hot] = x;
+            }
+        }
+
+        /// <inheritdoc />
+        public virtual Component Get()
+        {            
+            index++;
+            // Wraps round-robin: with 3 items, successive calls return 0,1,2,0.
+            if(index >= poolObjects.Count)
+            {
+                index = 0;
+            }
+
+            return poolObjects[index];
+        }
+
+        /// <inheritdoc />
+        public virtual Component Get(int index)
+        {
+            // Wraps the requested index onto the list, so 7 with 3 items gives 1; a negative index
+            // gives a negative remainder.
+            int modIndex = index % poolObjects.Count;
+            return poolObjects[modIndex];
+        }
+
+        protected void CreateAndClear()
+        {
+            if (poolObjects == null)
+            {
+                poolObjects = new List<Component>();
+            }
+
+            if (poolObjects.Count > 0)
+            {
+                poolObjects.Clear();
+            }
+        }
+
+        protected virtual void DeleteChildren()
+        {
+            var children = GetComponentsInChildren<Component>(true);
+
+            for (int i = 0; i < children.Length; i++)
+            {
+                // Skips the pool's own transform so its own GameObject is not destroyed.
+                if (children[i].transform != transform)
+                {
+                    DestroyImmediate(children[i].gameObject);
+                }
+            }
+        }
+
+        /// <inheritdoc />
+        public virtual void Clear()
+        {
+            CreateAndClear();
+
+            DeleteChildren();
+        }
+
+        /// <inheritdoc />
+        public virtual void Fill()
+        {
+            CreateAndClear();
+            // Collects every component found, including this object's own and those on inactive
+            // children.
+            var children = GetComponentsInChildren<Component>(true);
+
+            for (int i = 0; i < children.Length; i++)
+            {
+                poolObjects.Add(children[i]);
+            }
+        }
+    }
+}

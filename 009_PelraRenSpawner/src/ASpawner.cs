@@ -1,0 +1,18 @@
+using UnityEngine;
+
+using PelraRen.Utility;
+
+namespace PelraRen.Spawner
+{
+    public partial class ASpawner : MonoBehaviour, ISpawner
+    {
+        /// <summary>
+        /// Checks at startup that a parent for spawned objects is assigned, so the gap shows before
+        /// any spawn.
+        /// </summary>
+        protected virtual void Awake()
+        {
+            NoDebug.Assert(spawnedParentTo != null, "missing spawn parent reference", this);
+        }
+    }
+}
