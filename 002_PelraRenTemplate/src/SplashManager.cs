@@ -109,7 +109,7 @@ namespace PelraRen.Template
 			else
 			{
 				// Wait until any key is pressed or until the timer has completed
-				if (Input.anyKeyDown)
+				if (UnityEngine.Input.anyKeyDown)
 				{
 					// A key press zeroes the timer, so the logo ends on the next frame with no key
 					// down.

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using PelraRen.Manager;
 
 namespace PelraRen.Template
 {
@@ -187,6 +188,19 @@ namespace PelraRen.Template
 
 				UpdateGunSight(actualColumn, actualRow);
 			}
+		}
+
+		/// <summary>
+		/// Hands the nickname and score to the scoreboard and shows the high scores.
+		/// </summary>
+		public void Submit()
+		{
+			ScoreboardEntry entry;
+			entry.name = NickName;
+			entry.score = int.Parse(Score);
+
+			ScoreboardManager.instance.AddScore(entry);
+			MenuManager.instance.Activate(MenuState.HighScore);
 		}
 
 		private Vector2 MinAnchor(int column, int row)

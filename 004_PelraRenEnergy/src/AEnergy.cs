@@ -4,6 +4,10 @@ namespace PelraRen.Energy
 {
 	public partial class AEnergy:MonoBehaviour, IEnergy
 	{
+		[SerializeField] protected float maxEnergy = 100f;
+		protected float actualEnergy;
+		protected float ooMaxEnergy;
+
 		public float ActualEnergy => actualEnergy;
 		public float MaxEnergy => maxEnergy;
 		/// <summary>

@@ -7,6 +7,8 @@ namespace PelraRen.Energy
 	/// </summary>
 	public partial class AWeakPoint : MonoBehaviour, IWeakPoint
 	{
+		[SerializeField] protected AEnergy energy;
+
 		protected virtual void Awake()
 		{
 			// Checked at Awake so a missing link surfaces early, not on first hit.

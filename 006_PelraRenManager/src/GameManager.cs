@@ -38,5 +38,16 @@ namespace PelraRen.Manager {
     private static void Quit() {
       Application.Quit();
     }
+
+    /// <summary>
+    /// Initialises the scene's other IInitialize components again, in place.
+    /// </summary>
+    public void Initialize() {
+      foreach (var behaviour in FindObjectsOfType<MonoBehaviour>()) {
+        if (behaviour != this && behaviour is IInitialize initializable) {
+          initializable.Initialize();
+        }
+      }
+    }
   }
 }

@@ -9,6 +9,13 @@ namespace PelraRen.Pool
     /// </summary>
     public partial class APool : MonoBehaviour, IPool
     {
+        [SerializeField] protected List<Component> poolObjects = new List<Component>();
+        [SerializeField] protected List<Component> objectsToClone = new List<Component>();
+        [SerializeField] protected int times;
+        [SerializeField] protected int shuffleTimes;
+
+        protected int index;
+
         public APool()
         {
             times = 1;
@@ -63,6 +70,24 @@ namespace PelraRen.Pool
             // gives a negative remainder.
             int modIndex = index % poolObjects.Count;
             return poolObjects[modIndex];
+        }
+
+        /// <inheritdoc />
+        public virtual void Put(Component item)
+        {
+            item.transform.SetParent(transform);
+        }
+
+        /// <inheritdoc />
+        public virtual void Populate()
+        {
+            for (int i = 0; i < times; i++)
+            {
+                for (int j = 0; j < objectsToClone.Count; j++)
+                {
+                    poolObjects.Add(Instantiate(objectsToClone[j], transform));
+                }
+            }
         }
 
         protected void CreateAndClear()

@@ -6,6 +6,10 @@ namespace PelraRen.Spawner
 {
     public partial class VolumeSpawner : ASpawner
     {
+        [SerializeField] protected Transform minVolumeVertex;
+        [SerializeField] protected Transform maxVolumeVertex;
+        [SerializeField] protected Color volumeColor;
+
         public VolumeSpawner()
         {
             volumeColor = Color.white;

@@ -102,7 +102,7 @@ namespace LostAndFound
             LevelSpawner.instance.targetText.enabled = false;
             LevelSpawner.instance.timerText.enabled = false;
             References.instance.winMessage.text = "You <color=\"green\">got it</color>!!\n GOOD JOB";
-            References.instance.menuManager.Activate(MenuState.WIN);
+            References.instance.menuManager.Activate(MenuState.GameWin);
             mainCamera.fieldOfView = fov;
 
             yield return new WaitForSeconds(5f);
@@ -140,7 +140,7 @@ namespace LostAndFound
             LevelSpawner.instance.targetText.enabled = false;
             LevelSpawner.instance.timerText.enabled = false;
             References.instance.overMessage.text = "You kill an <color=\"red\">innocent</color>!!!\nINCOMPETENT";
-            References.instance.menuManager.Activate(MenuState.OVER);
+            References.instance.menuManager.Activate(MenuState.GameOver);
             mainCamera.fieldOfView = fov;
 
             yield return new WaitForSeconds(5f);

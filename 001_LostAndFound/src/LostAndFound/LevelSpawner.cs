@@ -172,7 +172,7 @@ namespace LostAndFound
         private void Update()
         {
             // The countdown runs only during play and before a shot.
-            if (References.instance.menuManager.MenuState == MenuState.GAME && !shoted)
+            if (References.instance.menuManager.MenuState == MenuState.GameRun && !shoted)
             {
                 countdownTimer -= Time.deltaTime;
 
@@ -181,7 +181,7 @@ namespace LostAndFound
                     targetText.enabled = false;
                     timerText.enabled = false;
                     References.instance.overMessage.text = "Target <color=\"red\">escaped</color>!!!\nWE ARE DOOMED";
-                    References.instance.menuManager.Activate(MenuState.OVER);
+                    References.instance.menuManager.Activate(MenuState.GameOver);
                 }
             }
 

@@ -39,7 +39,7 @@ namespace LostAndFound
             messages.enabled = false;
             timer.enabled = false;
             crtEffect.predefinedModel = BaseCRTEffect.Preset.GreenTerminal;
-            menuManager.Activate(MenuState.PREVIEW);
+            menuManager.Activate(MenuState.Instructions);
             References.instance.mainTheme.Play();
             References.instance.backgroundSfx.Play();
         }
@@ -48,15 +48,15 @@ namespace LostAndFound
         {
             // The first fire press on the preview starts the game, restoring the normal CRT look
             // and showing the HUD.
-            if (menuManager.MenuState == MenuState.PREVIEW && inputManager.fireButton.GetDown())
+            if (menuManager.MenuState == MenuState.Instructions && inputManager.fireButton.GetDown())
             {
                 crtEffect.predefinedModel = BaseCRTEffect.Preset.Default;
                 messages.enabled = true;
                 timer.enabled = true;
-                menuManager.Activate(MenuState.GAME);
+                menuManager.Activate(MenuState.GameRun);
             }
 
-            // The base update runs after the state change, so it sees GAME in the same frame.
+            // The base update runs after the state change, so it sees GameRun in the same frame.
             base.Update();
         }
     }

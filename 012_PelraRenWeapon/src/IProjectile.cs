@@ -1,0 +1,7 @@
+namespace PelraRen.Weapon {
+    /// <summary>
+    /// Marks what a weapon fires.
+    /// </summary>
+    public interface IProjectile {
+    }
+}
