@@ -50,7 +50,7 @@ namespace PelraRen.Pool.Test
                     // rather than "Box (0) (2)".
                     if (n.EndsWith("(0)"))
                     {
-                        n = n.Substring(0, n.Length - 3);
+                        n = n.Substring(0, n.Length - 3).TrimEnd();
                     }
 
                     n += " (" + c + ")";

@@ -41,7 +41,7 @@ namespace PelraRen.Spawner.Test
 				for (int j = 0; j < objectsToClone.Count; j++) {
 					string name = objectsToClone [j].name;
 					if (name.EndsWith ("(0)")) {
-						name = name.Substring (0, name.Length - 3);
+						name = name.Substring (0, name.Length - 3).TrimEnd ();
 					}
 
 					name += $" ({i})";

@@ -17,10 +17,15 @@ namespace PelraRen.Ux
             item.transform.position = Vector3.zero;
         }
 
+        /// <summary>
+        /// Only the floating texts under the pool are items; the base would also take every other
+        /// component, transforms included, which Get would hand out.
+        /// </summary>
         [ContextMenu("Fill with children")]
         public override void Fill()
         {
-            base.Fill();
+            CreateAndClear();
+            poolObjects.AddRange(GetComponentsInChildren<FloatingText>(true));
         }
 
         [ContextMenu("Populate with clones")]
