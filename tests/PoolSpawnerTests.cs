@@ -14,9 +14,6 @@ namespace Tests
     /// <summary>The pools and spawners, on scene objects as a user of the library sets them up.</summary>
     public class PoolSpawnerTests
     {
-        private static T Add<T>(string name, Transform parent = null, Vector3 position = default) where T : Component =>
-            Scenes.Create(name, parent, position, typeof(T)).GetComponent<T>();
-
         [Fact]
         public void TheTestScenesPassTheirTestersAndABrokenCheckFails()
         {
@@ -40,8 +37,8 @@ namespace Tests
             InitializeObjectPool pool = null;
             Play.Scene(() =>
             {
-                pool = Add<InitializeObjectPool>("Pool");
-                items = Enumerable.Range(0, 3).Select(i => (Component)Add<InitializeObject>("Item " + i, pool.transform)).ToList();
+                pool = Play.Add<InitializeObjectPool>("Pool");
+                items = Enumerable.Range(0, 3).Select(i => (Component)Play.Add<InitializeObject>("Item " + i, pool.transform)).ToList();
                 pool.Set("poolObjects", new List<Component>(items));
             });
             Assert.Equal(new[] { items[0], items[1], items[2], items[0] }, Enumerable.Range(0, 4).Select(_ => pool.Get()));
@@ -56,8 +53,8 @@ namespace Tests
             Random.InitState(11);
             Play.Scene(() =>
             {
-                pool = Add<InitializeObjectPool>("Pool");
-                items = Enumerable.Range(0, 5).Select(i => (Component)Add<InitializeObject>("Item " + i, pool.transform)).ToList();
+                pool = Play.Add<InitializeObjectPool>("Pool");
+                items = Enumerable.Range(0, 5).Select(i => (Component)Play.Add<InitializeObject>("Item " + i, pool.transform)).ToList();
                 pool.Set("poolObjects", new List<Component>(items)).Set("shuffleTimes", 8);
             });
             var handedOut = Enumerable.Range(0, 5).Select(_ => pool.Get()).ToList();
@@ -72,10 +69,10 @@ namespace Tests
             InitializeObject template = null;
             Play.Scene(() =>
             {
-                template = Add<InitializeObject>("Box (0)");
-                pool = Add<InitializeObjectPool>("Pool");
-                Add<InitializeObject>("Child A", pool.transform);
-                Add<InitializeObject>("Child B", pool.transform).gameObject.SetActive(false);
+                template = Play.Add<InitializeObject>("Box (0)");
+                pool = Play.Add<InitializeObjectPool>("Pool");
+                Play.Add<InitializeObject>("Child A", pool.transform);
+                Play.Add<InitializeObject>("Child B", pool.transform).gameObject.SetActive(false);
                 pool.Set("poolObjects", new List<Component> { template }).Set("objectsToClone", new List<Component> { template });
             });
             pool.Fill();
@@ -98,8 +95,8 @@ namespace Tests
             InitializablePool pool = null;
             Play.Scene(() =>
             {
-                var template = Add<Initializable>("Crate (0)");
-                pool = Add<InitializablePool>("Pool");
+                var template = Play.Add<Initializable>("Crate (0)");
+                pool = Play.Add<InitializablePool>("Pool");
                 pool.Set("poolObjects", new List<Component> { template })
                     .Set("objectsToClone", new List<Component> { template }).Set("times", 2);
             });
@@ -131,7 +128,7 @@ namespace Tests
             FloatingTextPool pool = null;
             Play.Scene(() =>
             {
-                pool = Add<FloatingTextPool>("Pool");
+                pool = Play.Add<FloatingTextPool>("Pool");
                 var popup = Scenes.Create("Popup", pool.transform, default, typeof(RectTransform), typeof(FloatingText), typeof(TextMeshProUGUI));
                 popup.GetComponent<FloatingText>().Set("text", popup.GetComponent<TextMeshProUGUI>());
                 pool.Set("poolObjects", new List<Component>(4) { popup.GetComponent<FloatingText>() });
@@ -158,14 +155,14 @@ namespace Tests
             Transform up = null, zero = null;
             Play.Scene(() =>
             {
-                var pool = Add<InitializablePool>("Pool");
-                var items = Enumerable.Range(0, 4).Select(i => (Component)Add<Initializable>("Item " + i, pool.transform)).ToList();
+                var pool = Play.Add<InitializablePool>("Pool");
+                var items = Enumerable.Range(0, 4).Select(i => (Component)Play.Add<Initializable>("Item " + i, pool.transform)).ToList();
                 pool.Set("poolObjects", items);
                 up = Scenes.Create("Up", null, new Vector3(0, 2, 0)).transform;
                 zero = Scenes.Create("Zero").transform;
-                spawner = Add<InitializableSpawner>("Spawner").Set("spawnedParentTo", up);
+                spawner = Play.Add<InitializableSpawner>("Spawner").Set("spawnedParentTo", up);
                 spawner.itemsPool = pool;
-                volume = Add<InitializableVolumeSpawner>("Volume").Set("spawnedParentTo", zero)
+                volume = Play.Add<InitializableVolumeSpawner>("Volume").Set("spawnedParentTo", zero)
                     .Set("minVolumeVertex", Scenes.Create("Min", null, new Vector3(1, -1, 4)).transform)
                     .Set("maxVolumeVertex", Scenes.Create("Max", null, new Vector3(-2, 3, 5)).transform);
                 volume.itemsPool = pool;
@@ -193,7 +190,7 @@ namespace Tests
         public void TheVolumeGizmoDrawsTheBoxEdgesInEditModeOnly()
         {
             var color = new Color(1, 0, 0, 1);
-            void Build() => Add<InitializableVolumeSpawner>("Volume").Set("volumeColor", color)
+            void Build() => Play.Add<InitializableVolumeSpawner>("Volume").Set("volumeColor", color)
                 .Set("minVolumeVertex", Scenes.Create("Min", null, new Vector3(0, 0, 0)).transform)
                 .Set("maxVolumeVertex", Scenes.Create("Max", null, new Vector3(2, 3, 4)).transform);
             Play.Scene(Build, playing: false);

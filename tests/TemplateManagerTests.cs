@@ -1,0 +1,328 @@
+using System.Collections.Generic;
+using System.Linq;
+using PelraRen.Input;
+using PelraRen.Manager;
+using PelraRen.Pool.Test;
+using PelraRen.Template;
+using PelraRen.Ux;
+using Player;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Video;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The template's and the manager part's components, set up as a game sets them up.</summary>
+    public class TemplateManagerTests
+    {
+        private static readonly MenuState[] Screens = System.Enum.GetValues(typeof(MenuState)).Cast<MenuState>().Skip(1).ToArray();
+
+        /// <summary>A menu with a screen per state (the submit screen given), and its four inputs.</summary>
+        private static Dictionary<MenuState, AUI> Menu(System.Func<Transform, AUI> submit = null)
+        {
+            var canvas = Scenes.Create("Canvas", null, default, typeof(RectTransform)).transform;
+            var menu = Play.Add<MenuManager>("Menu");
+            var screens = Screens.ToDictionary(s => s, s => s == MenuState.Submit && submit != null ? submit(canvas)
+                : Scenes.Create(s.ToString(), canvas, default, typeof(RectTransform), typeof(AUI)).GetComponent<AUI>());
+            (menu.titleUi, menu.optionsUi, menu.creditsUi, menu.gameRunUi, menu.pauseUi, menu.gameWinUi) = (screens[MenuState.Title],
+                screens[MenuState.Options], screens[MenuState.Credits], screens[MenuState.GameRun], screens[MenuState.Pause], screens[MenuState.GameWin]);
+            (menu.gameOverUi, menu.continueUi, menu.submitUi, menu.highscoreUi, menu.instructionsUi) = (screens[MenuState.GameOver],
+                screens[MenuState.Continue], screens[MenuState.Submit], screens[MenuState.HighScore], screens[MenuState.Instructions]);
+            menu.startButton = Play.Add<KeyboardButton>("Start").Set("keyCode", KeyCode.Return);
+            menu.coinButton = Play.Add<KeyboardButton>("Coin").Set("keyCode", KeyCode.Alpha5);
+            menu.horizontal = Play.Add<Axis1DButton>("Horizontal");
+            menu.vertical = Play.Add<Axis1DButton>("Vertical").Set("axis", "Vertical");
+            return screens;
+        }
+
+        [Fact]
+        public void MenuShowsOneScreenAndTurnsItsInputsOffOnlyInGame()
+        {
+            Dictionary<MenuState, AUI> screens = null;
+            Play.Scene(() => screens = Menu());
+            var menu = MenuManager.instance;
+            Assert.All(screens.Values, s => Assert.False(s.gameObject.activeSelf));
+            foreach (var state in Screens)
+            {
+                menu.Activate(state);
+                Assert.All(screens, s => Assert.Equal(s.Key == state, s.Value.gameObject.activeSelf));
+                Assert.Equal(state != MenuState.GameRun, menu.startButton.gameObject.activeSelf);
+                Assert.Equal(state != MenuState.GameRun, menu.vertical.gameObject.activeSelf);
+            }
+            var cycle = typeof(MenuManager).GetMethod("Cycle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            cycle.Invoke(menu, null);
+            Assert.Equal(MenuState.Title, menu.MenuState);
+            cycle.Invoke(menu, null);
+            Assert.Equal(MenuState.Options, menu.MenuState);
+        }
+
+        private static void Splash<T>() where T : MonoBehaviour
+        {
+            var camera = Scenes.Create("Camera", null, default, typeof(Camera), typeof(AudioListener));
+            camera.tag = "MainCamera";
+            var video = Scenes.Create("Video", null, default, typeof(VideoPlayer), typeof(AudioSource));
+            video.GetComponent<VideoPlayer>().clip = new VideoClip(2.0);
+            Play.Add<T>("Splash").Set("canvas", Scenes.Create("Logo")).Set("video", video)
+                .Set("videoPlayer", video.GetComponent<VideoPlayer>()).Set("audioSource", video.GetComponent<AudioSource>())
+                .Set("audioListener", camera.GetComponent<AudioListener>()).Set("maxWaitLogo", 1.5f);
+        }
+
+        [Fact]
+        public void TemplateSplashPlaysTheVideoOnceThenTheLogo()
+        {
+            GameObject logo = null, video = null;
+            AudioListener listener = null;
+            void Build()
+            {
+                Splash<PelraRen.Template.SplashManager>();
+                (logo, video, listener) = (Object.FindObjectsOfType<Transform>().Single(t => t.name == "Logo").gameObject,
+                    Object.FindObjectOfType<VideoPlayer>().gameObject, Object.FindObjectOfType<AudioListener>());
+            }
+            Play.Scene(Build);
+            var splash = PelraRen.Template.SplashManager.instance;
+            Play.Frames(5);
+            Assert.True(video.activeSelf && video.GetComponent<VideoPlayer>().isPlaying && listener.enabled);
+            Assert.False(logo.activeSelf);
+            Engine.Run(2.1f);
+            Assert.True(logo.activeSelf);
+            Assert.False(video.activeSelf);
+            Engine.Run(1.4f);
+            Assert.False(splash.IsEnded);
+            Engine.Run(0.2f);
+            Assert.True(splash.IsEnded);
+            Assert.False(logo.activeSelf || video.activeSelf || listener.enabled);
+            Assert.Equal(1, PlayerPrefs.GetInt("ShowSplash"));
+
+            Engine.Load(Build);
+            Assert.True(logo.activeSelf);
+            Assert.False(video.activeSelf);
+            Engine.Run(0.5f);
+            Input.SetKey(KeyCode.Space, true);
+            Engine.Frame();
+            Input.SetKey(KeyCode.Space, false);
+            Engine.Frame();
+            Assert.True(PelraRen.Template.SplashManager.instance.IsEnded);
+        }
+
+        [Fact]
+        public void ManagerSplashPlaysTheVideoOnceThenOnlyTheLogo()
+        {
+            Play.Scene(Splash<PelraRen.Manager.SplashManager>);
+            var splash = Object.FindObjectOfType<PelraRen.Manager.SplashManager>();
+            var player = Object.FindObjectOfType<VideoPlayer>();
+            Play.Frames(5);
+            Assert.True(player.isPlaying);
+            Engine.Run(1.5f);
+            Assert.False(splash.IsEnded);
+            Engine.Run(0.6f);
+            Assert.True(splash.IsEnded);
+            Assert.False(player.gameObject.activeSelf);
+            Assert.Equal(1, PlayerPrefs.GetInt("VideoIntro"));
+
+            Engine.Load(Splash<PelraRen.Manager.SplashManager>);
+            splash = Object.FindObjectOfType<PelraRen.Manager.SplashManager>();
+            var logo = Object.FindObjectsOfType<Transform>().Single(t => t.name == "Logo").gameObject;
+            Assert.True(logo.activeSelf);
+            Engine.Run(1.4f);
+            Assert.False(splash.IsEnded);
+            Engine.Run(0.2f);
+            Assert.True(splash.IsEnded);
+            Assert.False(logo.activeSelf);
+        }
+
+        private static readonly List<KeyCode> Keys = "ABCDEFGHIJKLMN".Select(c => (KeyCode)System.Enum.Parse(typeof(KeyCode), c.ToString()))
+            .Concat(new[] { KeyCode.Alpha1, KeyCode.Keypad3, KeyCode.Period, KeyCode.Exclaim, KeyCode.Space, KeyCode.Backspace, KeyCode.End }).ToList();
+
+        private static VirtualKeyboard Keyboard()
+        {
+            VirtualKeyboard keyboard = null;
+            Play.Scene(() =>
+            {
+                Play.Add<ScoreboardManager>("Scoreboard");
+                Menu(canvas =>
+                {
+                    var screen = Scenes.Create("Submit", canvas, default, typeof(RectTransform), typeof(SubmitScreen)).GetComponent<SubmitScreen>();
+                    var key = Engine.Prefab(Scenes.Create("Key", null, default, typeof(RectTransform), typeof(UIButton)));
+                    key.GetComponent<UIButton>().Set("buttonText", Scenes.Create("Label", key.transform, default, typeof(RectTransform), typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+                    TextMeshProUGUI Text(string name) => Scenes.Create(name, screen.transform, default, typeof(RectTransform), typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+                    keyboard = Scenes.Create("Keyboard", screen.transform, default, typeof(RectTransform), typeof(VirtualKeyboard)).GetComponent<VirtualKeyboard>()
+                        .Set("nickname", Text("Nickname")).Set("score", Text("Score")).Set("seconds", Text("Seconds"))
+                        .Set("uiButtonToClone", key.GetComponent<UIButton>())
+                        .Set("gunSightToClone", Engine.Prefab(Scenes.Create("Sight", null, default, typeof(RectTransform))).transform)
+                        .Set("buttonKeyCodes", Keys);
+                    screen.virtualKeyboard = keyboard;
+                    return screen;
+                });
+            });
+            MenuManager.instance.Activate(MenuState.Submit);
+            keyboard.Score = "500";
+            Engine.Frame();
+            return keyboard;
+        }
+
+        private static void Anchors(Vector2 min, Vector2 max, RectTransform rect) =>
+            Assert.True(rect.anchorMin == min && rect.anchorMax == max, rect.anchorMin + " " + rect.anchorMax);
+
+        private static void Axis(string axis, float value)
+        {
+            Input.SetAxis(axis, value);
+            Play.Frames(2);
+            Input.SetAxis(axis, 0);
+            Play.Frames(2);
+        }
+
+        [Fact]
+        public void VirtualKeyboardLaysOutMovesTypesAndSubmits()
+        {
+            var keyboard = Keyboard();
+            var buttons = keyboard.GetComponentsInChildren<UIButton>();
+            var sight = (RectTransform)keyboard.transform.GetChild(keyboard.transform.childCount - 1);
+            Assert.Equal(21, buttons.Length);
+            Assert.Equal(new[] { "A", "N", "1", "3", ".", "!", "SPC", "RUB", "END" },
+                new[] { 0, 13, 14, 15, 16, 17, 18, 19, 20 }.Select(i => buttons[i].GetComponentInChildren<TextMeshProUGUI>().text));
+            var cell = (RectTransform)buttons[9].transform;
+            Anchors(new Vector2(2f / 7, 1f / 3), new Vector2(3f / 7, 2f / 3), cell);
+            Anchors(new Vector2(0, 2f / 3), new Vector2(1f / 7, 1), sight);
+
+            Axis("Horizontal", -1);
+            Assert.Equal(6f / 7, sight.anchorMin.x, 4);
+            Axis("Horizontal", 1);
+            Assert.Equal(0f, sight.anchorMin.x);
+            Axis("Vertical", 1);
+            Assert.Equal(0f, sight.anchorMin.y);
+            Axis("Vertical", -1);
+            Assert.Equal(2f / 3, sight.anchorMin.y, 4);
+
+            Input.SetKey(KeyCode.Return, true);
+            Engine.Frame();
+            Input.SetKey(KeyCode.Return, false);
+            Assert.Equal("A", keyboard.NickName);
+            keyboard.Click(KeyCode.Alpha1);
+            keyboard.Click(KeyCode.Backspace);
+            keyboard.Click(KeyCode.Keypad3);
+            keyboard.Click(KeyCode.Exclaim);
+            keyboard.Click(KeyCode.B);
+            Assert.Equal("A3!", keyboard.NickName);
+            Anchors(new Vector2(6f / 7, 0), new Vector2(1, 1f / 3), sight);
+            keyboard.Click();
+            Assert.Equal(MenuState.HighScore, MenuManager.instance.MenuState);
+            Assert.Equal(("A3!", 500), (ScoreboardManager.instance.NameAt(0), ScoreboardManager.instance.ScoreAt(0)));
+        }
+
+        [Fact]
+        public void VirtualKeyboardSubmitsWhenTheCountdownRunsOut()
+        {
+            var keyboard = Keyboard();
+            Engine.Run(29.5f);
+            Assert.Equal(MenuState.Submit, MenuManager.instance.MenuState);
+            Assert.Equal("01", Object.FindObjectsOfType<TextMeshProUGUI>().Single(t => t.name == "Seconds").text);
+            Engine.Run(1f);
+            Assert.Equal(MenuState.HighScore, MenuManager.instance.MenuState);
+            Assert.Equal(("", 500), (ScoreboardManager.instance.NameAt(0), ScoreboardManager.instance.ScoreAt(0)));
+            Assert.Equal(0, ScoreboardManager.instance.ScoreAt(1));
+        }
+
+        [Fact]
+        public void ScoreboardLoadsInsertsInOrderSavesAndPrints()
+        {
+            Play.Scene(() =>
+            {
+                PlayerPrefs.SetInt("Score Value 0", 300);
+                PlayerPrefs.SetString("Score Name 0", "AAA");
+                PlayerPrefs.SetInt("Score Value 1", 200);
+                PlayerPrefs.SetString("Score Name 1", "BBB");
+                Play.Add<ScoreboardManager>("Scoreboard");
+            });
+            var board = ScoreboardManager.instance;
+            board.AddScore(new ScoreboardEntry { name = "CCC", score = 250 });
+            Assert.Equal(new[] { "AAA", "CCC", "BBB", "" }, Enumerable.Range(0, 4).Select(board.NameAt));
+            Assert.Equal(("CCC", 250), (PlayerPrefs.GetString("Score Name 1"), PlayerPrefs.GetInt("Score Value 1")));
+            Assert.Equal(0, PlayerPrefs.GetInt("Score Value 9"));
+
+            board.CreateScoreboard();
+            Assert.Equal(("PlayerOne", 100001), (board.NameAt(0), board.ScoreAt(0)));
+            Assert.Equal(("PlayerTen", 10000), (board.NameAt(9), board.ScoreAt(9)));
+            Assert.Equal("PlayerTen", PlayerPrefs.GetString("Score Name 9"));
+            board.PrintScoreboard();
+            Assert.StartsWith("Show all scores:\nPlayerOne : 100001\nPlayerTwo : 90002\n", Play.Log.Last().text);
+        }
+
+        [Fact]
+        public void GameManagerQuitsAndRestartsInPlace()
+        {
+            TimeManager time = null;
+            bool quit = false;
+            Play.Scene(() =>
+            {
+                Play.Add<GameManager>("Game").Set("quit", Play.Add<KeyboardButton>("Quit").Set("keyCode", KeyCode.Escape))
+                    .Set("restart", Play.Add<KeyboardButton>("Restart").Set("keyCode", KeyCode.R));
+                time = Play.Add<TimeManager>("Time").Set("startPaused", false);
+            });
+            Application.quitting += () => quit = true;
+            Engine.Run(1f);
+            Assert.Equal(1f, time.Time, 2);
+            Input.SetKey(KeyCode.R, true);
+            Engine.Frame();
+            Assert.True(time.Time < 0.02f);
+            Assert.False(quit);
+            Input.SetKey(KeyCode.Escape, true);
+            Engine.Frame();
+            Assert.True(quit);
+        }
+
+        [Fact]
+        public void GameManagerExtensionQuitsClearsAndPauses()
+        {
+            bool quit = false;
+            Engine.Reset();
+            Engine.scenes.Add(() => Play.Add<GameManagerExtension>("Game")
+                .Set("quit", Play.Add<KeyboardButton>("Quit").Set("keyCode", KeyCode.Escape))
+                .Set("clear", Play.Add<KeyboardButton>("Clear").Set("keyCode", KeyCode.Delete))
+                .Set("pause", Play.Add<KeyboardButton>("Pause").Set("keyCode", KeyCode.P)));
+            Engine.Load(0);
+            Application.quitting += () => quit = true;
+            var first = Object.FindObjectOfType<GameManagerExtension>();
+            void Press(KeyCode key)
+            {
+                Input.SetKey(key, true);
+                Engine.Frame();
+                Input.SetKey(key, false);
+                Engine.Frame();
+            }
+            Time.timeScale = 0.5f;
+            Press(KeyCode.P);
+            Assert.Equal(0f, Time.timeScale);
+            PlayerPrefs.SetInt("Kept", 1);
+            Press(KeyCode.Delete);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(PlayerPrefs.HasKey("Kept"));
+            Assert.True(first == null);
+            Assert.NotNull(Object.FindObjectOfType<GameManagerExtension>());
+            Press(KeyCode.P);
+            Press(KeyCode.P);
+            Assert.Equal(1f, Time.timeScale);
+            Press(KeyCode.Escape);
+            Assert.True(quit);
+        }
+
+        [Fact]
+        public void TimeManagerStartsPausedAndAccumulatesWhilePlaying()
+        {
+            TimeManager time = null;
+            Play.Scene(() => time = Play.Add<TimeManager>("Time"));
+            Engine.Frame();
+            Assert.True(time.isPause);
+            Assert.Equal((0f, 0f), (time.Dt, time.Time));
+            time.Play();
+            Engine.Run(0.5f);
+            Assert.Equal(Time.deltaTime, time.Dt);
+            Assert.Equal(0.5f, time.Time, 3);
+            time.Stop();
+            Engine.Frame();
+            Assert.Equal((0f, 0.5f), (time.Dt, (float)System.Math.Round(time.Time, 3)));
+            time.Initialize();
+            Assert.Equal(0f, time.Time);
+        }
+    }
+}
