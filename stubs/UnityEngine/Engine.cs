@@ -71,6 +71,7 @@ namespace UnityEngine
         public static void Frame(float dt = 1f / 60f)
         {
             Time.Advance(dt);
+            Input.BeginFrame();
             var behaviours = Sorted(SceneComponents().OfType<Behaviour>()).ToList();
             foreach (var b in behaviours)
             {
@@ -88,7 +89,6 @@ namespace UnityEngine
             inEndOfFrame = false;
             foreach (var o in toDestroy.ToList()) DestroyNow(o);
             toDestroy.Clear();
-            Input.EndFrame();
             if (sceneToLoad >= 0)
             {
                 int index = sceneToLoad;
@@ -397,16 +397,17 @@ namespace UnityEngine
     /// <summary>Fed by the host: keys held (down and up are the frame's edges), axes, mouse position.</summary>
     public static class Input
     {
-        private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), now = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; set; }
-        public static bool anyKeyDown => held.Any(k => !before.Contains(k));
-        public static bool GetKey(KeyCode key) => held.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !before.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !held.Contains(key) && before.Contains(key);
+        public static bool anyKeyDown => now.Any(k => !before.Contains(k));
+        public static bool GetKey(KeyCode key) => now.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => now.Contains(key) && !before.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => !now.Contains(key) && before.Contains(key);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
 
+        /// <summary>Takes effect at the start of the next frame, as the device's state does.</summary>
         public static void SetKey(KeyCode key, bool down)
         {
             if (down) held.Add(key);
@@ -415,15 +416,18 @@ namespace UnityEngine
 
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 
-        internal static void EndFrame()
+        internal static void BeginFrame()
         {
             before.Clear();
-            before.UnionWith(held);
+            before.UnionWith(now);
+            now.Clear();
+            now.UnionWith(held);
         }
 
         internal static void Reset()
         {
             held.Clear();
+            now.Clear();
             before.Clear();
             axes.Clear();
             mousePosition = Vector3.zero;
