@@ -157,6 +157,7 @@ namespace Tests
             Shoot(host, () => Crowd().FirstOrDefault(c => c.CompareTag("Target")));
             var refs = References.instance;
             Assert.Equal(0.25f, Time.timeScale);
+            Assert.Equal(18f, Camera.main.fieldOfView, 3);
             Assert.True(LevelSpawner.instance.shoted);
             host.Wait(6.5f);
             Assert.NotNull(Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == "Worm(Clone)"));

@@ -373,7 +373,6 @@ namespace UnityEngine
         private static float scale = 1f;
 
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale { get => scale; set => scale = value < 0 ? 0 : value; }
@@ -381,7 +380,6 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             deltaTime = dt * scale;
             time += deltaTime;
         }
@@ -389,7 +387,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             scale = 1f;
-            deltaTime = unscaledDeltaTime = time = 0;
+            deltaTime = time = 0;
             frameCount = 0;
         }
     }
@@ -472,7 +470,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);

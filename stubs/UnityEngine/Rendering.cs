@@ -14,7 +14,6 @@ namespace UnityEngine
         public static CameraCallback onPostRender;
 
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
         public RenderTexture targetTexture { get; set; }
         public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
         public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
@@ -29,7 +28,7 @@ namespace UnityEngine
         {
             var direction = transform.rotation * new Vector3(
                 (2f * pos.x / pixelWidth - 1f) * HalfHeight * Aspect, (2f * pos.y / pixelHeight - 1f) * HalfHeight, 1f);
-            return new Ray(transform.position + direction * nearClipPlane, direction);
+            return new Ray(transform.position, direction);
         }
 
         /// <summary>Pixels from the bottom left; z is the depth in front of the camera.</summary>
@@ -63,7 +62,6 @@ namespace UnityEngine
 
     public class Collider : Behaviour
     {
-        public bool isTrigger { get; set; }
         internal virtual bool Raycast(Ray ray, out float distance)
         {
             distance = 0;
@@ -180,10 +178,8 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        private readonly string state;
-        public AnimatorStateInfo(string state, float length) { this.state = state; this.length = length; }
+        public AnimatorStateInfo(float length) { this.length = length; }
         public float length { get; }
-        public bool IsName(string name) => state == name;
     }
 
     /// <summary>Each clip of the controller is a state of its name; the first is the default one.</summary>
@@ -199,7 +195,7 @@ namespace UnityEngine
         {
             var clips = runtimeAnimatorController?.animationClips ?? new AnimationClip[0];
             var clip = state == null ? clips.FirstOrDefault() : clips.FirstOrDefault(c => c.name == state);
-            return new AnimatorStateInfo(state ?? clip?.name, clip?.length ?? 0f);
+            return new AnimatorStateInfo(clip?.length ?? 0f);
         }
     }
 
