@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -56,8 +55,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool keepOnLoad, isPrefab;
         private bool active = true;
-
-        public GameObject() : this("New Game Object") { }
 
         /// <summary>Listing typeof(RectTransform) gives the object a RectTransform, as UI objects have.</summary>
         public GameObject(string name, params Type[] types)
