@@ -22,9 +22,6 @@ namespace Tests
             else build();
         }
 
-        public static T Add<T>(string name, Transform parent = null, Vector3 position = default) where T : Component =>
-            Player.Scenes.Create(name, parent, position, typeof(T)).GetComponent<T>();
-
         public static void Frames(int count)
         {
             for (int i = 0; i < count; i++) Engine.Frame();

@@ -38,10 +38,10 @@ namespace Tests
                 var cam = At("Camera", Vector3.zero);
                 var aim = At("Target", new Vector3(10, 1, 1));
                 return (cam, aim,
-                    Play.Add<CameraDistance>("Distance").Set("targetCamera", cam).Set("target", aim).Set("maxDistance", 5f),
-                    Play.Add<CameraFollow>("Follow").Set("targetCamera", cam).Set("target", aim).Set("pivot", new Vector3(0, 2, -5)),
-                    Play.Add<CameraFollow>("Smooth").Set("targetCamera", cam).Set("target", aim).Set("followType", FollowType.SmoothDamp).Set("smoothTime", Vector3.one * 0.3f),
-                    Play.Add<CameraLimit>("Limit").Set("targetCamera", cam).Set("axis", Axis.Vertical).Set("minimum", -1f).Set("maximum", 2f));
+                    Scenes.Add<CameraDistance>("Distance").Set("targetCamera", cam).Set("target", aim).Set("maxDistance", 5f),
+                    Scenes.Add<CameraFollow>("Follow").Set("targetCamera", cam).Set("target", aim).Set("pivot", new Vector3(0, 2, -5)),
+                    Scenes.Add<CameraFollow>("Smooth").Set("targetCamera", cam).Set("target", aim).Set("followType", FollowType.SmoothDamp).Set("smoothTime", Vector3.one * 0.3f),
+                    Scenes.Add<CameraLimit>("Limit").Set("targetCamera", cam).Set("axis", Axis.Vertical).Set("minimum", -1f).Set("maximum", 2f));
             });
             distance.Apply(0.1f);
             Assert.Equal(new Vector3(5, 0, 0), camera.position);
@@ -71,7 +71,7 @@ namespace Tests
             {
                 var cam = At("Camera", new Vector3(0, 0, -10));
                 var curve = new AnimationCurveNormalized { duration = 2f, maxValue = 8f };
-                return (cam, Play.Add<CameraZoom>("Zoom").Set("targetCamera", cam).Set("curveNormalized", curve).Set("steps", 4));
+                return (cam, Scenes.Add<CameraZoom>("Zoom").Set("targetCamera", cam).Set("curveNormalized", curve).Set("steps", 4));
             });
             zoom.ZoomIn();
             zoom.Apply(1f);
@@ -97,8 +97,8 @@ namespace Tests
         {
             var (energy, weakPoint) = Scene(() =>
             {
-                var e = Play.Add<AEnergy>("Energy").Set("maxEnergy", 50f);
-                return (e, Play.Add<AWeakPoint>("Weak Point").Set("energy", e));
+                var e = Scenes.Add<AEnergy>("Energy").Set("maxEnergy", 50f);
+                return (e, Scenes.Add<AWeakPoint>("Weak Point").Set("energy", e));
             });
             Assert.Equal((50f, 1f), (energy.ActualEnergy, energy.Normalize));
             weakPoint.Damage(20);
@@ -114,11 +114,11 @@ namespace Tests
         public void InputsReportKeysAxesAndSimulation()
         {
             var (key, mouse, axis, pad, pad2) = Scene(() => (
-                Play.Add<KeyboardButton>("Key").Set("keyCode", KeyCode.Space),
-                Play.Add<MouseButton>("Mouse").Set("mouseCode", MouseCode.Right),
-                Play.Add<Axis1DButton>("Axis"),
-                Play.Add<PadAxis1D>("Pad").Set("axis", "Vertical"),
-                Play.Add<PadAxis2D>("Pad 2D")));
+                Scenes.Add<KeyboardButton>("Key").Set("keyCode", KeyCode.Space),
+                Scenes.Add<MouseButton>("Mouse").Set("mouseCode", MouseCode.Right),
+                Scenes.Add<Axis1DButton>("Axis"),
+                Scenes.Add<PadAxis1D>("Pad").Set("axis", "Vertical"),
+                Scenes.Add<PadAxis2D>("Pad 2D")));
             IButton[] buttons = { key, mouse };
             string Edges() => string.Join(" ", buttons.Select(b => (b.GetDown() ? "D" : "-") + (b.Get() ? "H" : "-") + (b.GetUp() ? "U" : "-")));
             var codes = new[] { KeyCode.Space, KeyCode.Mouse1 };
@@ -157,9 +157,9 @@ namespace Tests
 
             Input.SetKey(KeyCode.Space, true);
             Engine.Frame();
-            var none = new AButton[] { Play.Add<TouchButton>("Touch"), Play.Add<OculusButton>("Oculus"), Play.Add<SteamVRButton>("SteamVR") };
+            var none = new AButton[] { Scenes.Add<TouchButton>("Touch"), Scenes.Add<OculusButton>("Oculus"), Scenes.Add<SteamVRButton>("SteamVR") };
             Assert.All(none, b => Assert.False(b.GetDown() || b.Get() || b.GetUp()));
-            Assert.Equal((0f, Vector2.zero, 0f), (Play.Add<Oculus1DAxis>("O1").Get(), Play.Add<Oculus2DAxis>("O2").Get(), Play.Add<SteamVR1DAxis>("S1").Get()));
+            Assert.Equal((0f, Vector2.zero, 0f), (Scenes.Add<Oculus1DAxis>("O1").Get(), Scenes.Add<Oculus2DAxis>("O2").Get(), Scenes.Add<SteamVR1DAxis>("S1").Get()));
         }
 
         private static TextMeshProUGUI Label(string name) =>
@@ -175,8 +175,8 @@ namespace Tests
             {
                 var images = Enumerable.Range(0, 3).Select(i => Picture("Icon " + i)).ToList();
                 var more = Picture("Plus");
-                return (images, more, Play.Add<AImageBar>("Bar").Set("icons", images),
-                    Play.Add<CapImageBar>("Cap").Set("icons", images).Set("plus", more));
+                return (images, more, Scenes.Add<AImageBar>("Bar").Set("icons", images),
+                    Scenes.Add<CapImageBar>("Cap").Set("icons", images).Set("plus", more));
             });
             bar.Set(2);
             Assert.Equal(new[] { true, true, false }, icons.Select(i => i.gameObject.activeSelf));
@@ -193,10 +193,10 @@ namespace Tests
             {
                 var label = Label("Label");
                 var uiText = Scenes.Create("Text", null, default, typeof(RectTransform), typeof(Text)).GetComponent<Text>();
-                var refresh = Play.Add<TMProRefresh>("Refresh").Set("textToUpdate", label);
-                Play.Add<TextEnergy>("Energy").Set("energyText", refresh).Set("maxEnergy", 80f);
-                return (label, refresh, uiText, Play.Add<UITextRefresh>("UI Refresh").Set("textToUpdate", uiText),
-                    Play.Add<TextTypeWriter>("Writer").Set("textRefresh", Play.Add<UITextRefresh>("Story").Set("textToUpdate", uiText)).Set("story", "abc").Set("delay", 0.1f));
+                var refresh = Scenes.Add<TMProRefresh>("Refresh").Set("textToUpdate", label);
+                Scenes.Add<TextEnergy>("Energy").Set("energyText", refresh).Set("maxEnergy", 80f);
+                return (label, refresh, uiText, Scenes.Add<UITextRefresh>("UI Refresh").Set("textToUpdate", uiText),
+                    Scenes.Add<TextTypeWriter>("Writer").Set("textRefresh", Scenes.Add<UITextRefresh>("Story").Set("textToUpdate", uiText)).Set("story", "abc").Set("delay", 0.1f));
             });
             Engine.Frame();
             Assert.Equal("80", tmp.text);
@@ -226,8 +226,8 @@ namespace Tests
                 var up = Picture("Top", canvas);
                 up.transform.localPosition = new Vector3(0, 100, 0);
                 var down = Picture("Bottom", canvas);
-                return (faded, Play.Add<ImageFader>("Fader").Set("image", faded).Set("curve", AnimationCurve.Linear(0, 0, 1, 1)).Set("fadeAtStart", true),
-                    up, down, Play.Add<ImageWipe>("Wipe").Set("images", new List<Image> { up, down }).Set("curve", AnimationCurve.Linear(0, 0, 1, 1)));
+                return (faded, Scenes.Add<ImageFader>("Fader").Set("image", faded).Set("curve", AnimationCurve.Linear(0, 0, 1, 1)).Set("fadeAtStart", true),
+                    up, down, Scenes.Add<ImageWipe>("Wipe").Set("images", new List<Image> { up, down }).Set("curve", AnimationCurve.Linear(0, 0, 1, 1)));
             });
             Assert.Equal((-200f, 200f), (top.rectTransform.anchoredPosition.y, bottom.rectTransform.anchoredPosition.y));
             wipe.WipeIn();
@@ -254,8 +254,8 @@ namespace Tests
             {
                 var picture = Picture("Image");
                 var uiText = Scenes.Create("Text", null, default, typeof(RectTransform), typeof(Text)).GetComponent<Text>();
-                return (picture, Play.Add<ImageAlphaCurve>("Once").Set("target", picture).Set("curve", curve).Set("baseColor", new Color(1, 0, 0, 1)),
-                    uiText, Play.Add<UITextAlphaCurve>("Looped").Set("target", uiText).Set("curve", curve).Set("loop", true));
+                return (picture, Scenes.Add<ImageAlphaCurve>("Once").Set("target", picture).Set("curve", curve).Set("baseColor", new Color(1, 0, 0, 1)),
+                    uiText, Scenes.Add<UITextAlphaCurve>("Looped").Set("target", uiText).Set("curve", curve).Set("loop", true));
             });
             Engine.Run(0.5f);
             Assert.Equal((1f, 1f), ((float)System.Math.Round(image.color.a, 2), (float)System.Math.Round(text.color.a, 2)));
@@ -275,9 +275,9 @@ namespace Tests
             var mixer = new AudioMixer();
             var (slider, audio) = Scene(() =>
             {
-                Play.Add<AudioMixerManager>("Mixer").Set("audioMixer", mixer);
-                var bar = Play.Add<Slider>("Slider");
-                var control = Play.Add<AudioSlider>("Audio").Set("slider", bar).Set("mixerGroup", MixerGroup.Music).Set("steps", 4);
+                Scenes.Add<AudioMixerManager>("Mixer").Set("audioMixer", mixer);
+                var bar = Scenes.Add<Slider>("Slider");
+                var control = Scenes.Add<AudioSlider>("Audio").Set("slider", bar).Set("mixerGroup", MixerGroup.Music).Set("steps", 4);
                 bar.onValueChanged.AddListener(_ => control.Sliding());
                 return (bar, control);
             });
@@ -307,13 +307,13 @@ namespace Tests
             {
                 var cam = Scenes.Create("Camera", null, new Vector3(0, 0, -10), typeof(Camera));
                 cam.tag = "MainCamera";
-                var pool = Play.Add<FloatingTextPool>("Pool");
+                var pool = Scenes.Add<FloatingTextPool>("Pool");
                 var popup = Scenes.Create("Popup", pool.transform, default, typeof(RectTransform), typeof(FloatingText), typeof(TextMeshProUGUI));
                 popup.GetComponent<FloatingText>().Set("text", popup.GetComponent<TextMeshProUGUI>());
                 popup.SetActive(false);
                 pool.Set("poolObjects", new List<Component> { popup.GetComponent<FloatingText>() });
                 var screen = Scenes.Create("Canvas", null, default, typeof(RectTransform));
-                Play.Add<PopupController>("Popups").Set("floatingTexts", pool).Set("canvas", screen);
+                Scenes.Add<PopupController>("Popups").Set("floatingTexts", pool).Set("canvas", screen);
                 return (screen, At("Hit", new Vector3(1, 0, 0)));
             });
             PopupController.Popup("+100", location);

@@ -37,8 +37,8 @@ namespace Tests
             InitializeObjectPool pool = null;
             Play.Scene(() =>
             {
-                pool = Play.Add<InitializeObjectPool>("Pool");
-                items = Enumerable.Range(0, 3).Select(i => (Component)Play.Add<InitializeObject>("Item " + i, pool.transform)).ToList();
+                pool = Scenes.Add<InitializeObjectPool>("Pool");
+                items = Enumerable.Range(0, 3).Select(i => (Component)Scenes.Add<InitializeObject>("Item " + i, pool.transform)).ToList();
                 pool.Set("poolObjects", new List<Component>(items));
             });
             Assert.Equal(new[] { items[0], items[1], items[2], items[0] }, Enumerable.Range(0, 4).Select(_ => pool.Get()));
@@ -53,8 +53,8 @@ namespace Tests
             Random.InitState(11);
             Play.Scene(() =>
             {
-                pool = Play.Add<InitializeObjectPool>("Pool");
-                items = Enumerable.Range(0, 5).Select(i => (Component)Play.Add<InitializeObject>("Item " + i, pool.transform)).ToList();
+                pool = Scenes.Add<InitializeObjectPool>("Pool");
+                items = Enumerable.Range(0, 5).Select(i => (Component)Scenes.Add<InitializeObject>("Item " + i, pool.transform)).ToList();
                 pool.Set("poolObjects", new List<Component>(items)).Set("shuffleTimes", 8);
             });
             var handedOut = Enumerable.Range(0, 5).Select(_ => pool.Get()).ToList();
@@ -69,10 +69,10 @@ namespace Tests
             InitializeObject template = null;
             Play.Scene(() =>
             {
-                template = Play.Add<InitializeObject>("Box (0)");
-                pool = Play.Add<InitializeObjectPool>("Pool");
-                Play.Add<InitializeObject>("Child A", pool.transform);
-                Play.Add<InitializeObject>("Child B", pool.transform).gameObject.SetActive(false);
+                template = Scenes.Add<InitializeObject>("Box (0)");
+                pool = Scenes.Add<InitializeObjectPool>("Pool");
+                Scenes.Add<InitializeObject>("Child A", pool.transform);
+                Scenes.Add<InitializeObject>("Child B", pool.transform).gameObject.SetActive(false);
                 pool.Set("poolObjects", new List<Component> { template }).Set("objectsToClone", new List<Component> { template });
             });
             pool.Fill();
@@ -95,8 +95,8 @@ namespace Tests
             InitializablePool pool = null;
             Play.Scene(() =>
             {
-                var template = Play.Add<Initializable>("Crate (0)");
-                pool = Play.Add<InitializablePool>("Pool");
+                var template = Scenes.Add<Initializable>("Crate (0)");
+                pool = Scenes.Add<InitializablePool>("Pool");
                 pool.Set("poolObjects", new List<Component> { template })
                     .Set("objectsToClone", new List<Component> { template }).Set("times", 2);
             });
@@ -128,7 +128,7 @@ namespace Tests
             FloatingTextPool pool = null;
             Play.Scene(() =>
             {
-                pool = Play.Add<FloatingTextPool>("Pool");
+                pool = Scenes.Add<FloatingTextPool>("Pool");
                 var popup = Scenes.Create("Popup", pool.transform, default, typeof(RectTransform), typeof(FloatingText), typeof(TextMeshProUGUI));
                 popup.GetComponent<FloatingText>().Set("text", popup.GetComponent<TextMeshProUGUI>());
                 pool.Set("poolObjects", new List<Component>(4) { popup.GetComponent<FloatingText>() });
@@ -155,14 +155,14 @@ namespace Tests
             Transform up = null, zero = null;
             Play.Scene(() =>
             {
-                var pool = Play.Add<InitializablePool>("Pool");
-                var items = Enumerable.Range(0, 4).Select(i => (Component)Play.Add<Initializable>("Item " + i, pool.transform)).ToList();
+                var pool = Scenes.Add<InitializablePool>("Pool");
+                var items = Enumerable.Range(0, 4).Select(i => (Component)Scenes.Add<Initializable>("Item " + i, pool.transform)).ToList();
                 pool.Set("poolObjects", items);
                 up = Scenes.Create("Up", null, new Vector3(0, 2, 0)).transform;
                 zero = Scenes.Create("Zero").transform;
-                spawner = Play.Add<InitializableSpawner>("Spawner").Set("spawnedParentTo", up);
+                spawner = Scenes.Add<InitializableSpawner>("Spawner").Set("spawnedParentTo", up);
                 spawner.itemsPool = pool;
-                volume = Play.Add<InitializableVolumeSpawner>("Volume").Set("spawnedParentTo", zero)
+                volume = Scenes.Add<InitializableVolumeSpawner>("Volume").Set("spawnedParentTo", zero)
                     .Set("minVolumeVertex", Scenes.Create("Min", null, new Vector3(1, -1, 4)).transform)
                     .Set("maxVolumeVertex", Scenes.Create("Max", null, new Vector3(-2, 3, 5)).transform);
                 volume.itemsPool = pool;
@@ -190,7 +190,7 @@ namespace Tests
         public void TheVolumeGizmoDrawsTheBoxEdgesInEditModeOnly()
         {
             var color = new Color(1, 0, 0, 1);
-            void Build() => Play.Add<InitializableVolumeSpawner>("Volume").Set("volumeColor", color)
+            void Build() => Scenes.Add<InitializableVolumeSpawner>("Volume").Set("volumeColor", color)
                 .Set("minVolumeVertex", Scenes.Create("Min", null, new Vector3(0, 0, 0)).transform)
                 .Set("maxVolumeVertex", Scenes.Create("Max", null, new Vector3(2, 3, 4)).transform);
             Play.Scene(Build, playing: false);

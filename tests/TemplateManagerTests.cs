@@ -22,17 +22,17 @@ namespace Tests
         private static Dictionary<MenuState, AUI> Menu(System.Func<Transform, AUI> submit = null)
         {
             var canvas = Scenes.Create("Canvas", null, default, typeof(RectTransform)).transform;
-            var menu = Play.Add<MenuManager>("Menu");
+            var menu = Scenes.Add<MenuManager>("Menu");
             var screens = Screens.ToDictionary(s => s, s => s == MenuState.Submit && submit != null ? submit(canvas)
                 : Scenes.Create(s.ToString(), canvas, default, typeof(RectTransform), typeof(AUI)).GetComponent<AUI>());
             (menu.titleUi, menu.optionsUi, menu.creditsUi, menu.gameRunUi, menu.pauseUi, menu.gameWinUi) = (screens[MenuState.Title],
                 screens[MenuState.Options], screens[MenuState.Credits], screens[MenuState.GameRun], screens[MenuState.Pause], screens[MenuState.GameWin]);
             (menu.gameOverUi, menu.continueUi, menu.submitUi, menu.highscoreUi, menu.instructionsUi) = (screens[MenuState.GameOver],
                 screens[MenuState.Continue], screens[MenuState.Submit], screens[MenuState.HighScore], screens[MenuState.Instructions]);
-            menu.startButton = Play.Add<KeyboardButton>("Start").Set("keyCode", KeyCode.Return);
-            menu.coinButton = Play.Add<KeyboardButton>("Coin").Set("keyCode", KeyCode.Alpha5);
-            menu.horizontal = Play.Add<Axis1DButton>("Horizontal");
-            menu.vertical = Play.Add<Axis1DButton>("Vertical").Set("axis", "Vertical");
+            menu.startButton = Scenes.Add<KeyboardButton>("Start").Set("keyCode", KeyCode.Return);
+            menu.coinButton = Scenes.Add<KeyboardButton>("Coin").Set("keyCode", KeyCode.Alpha5);
+            menu.horizontal = Scenes.Add<Axis1DButton>("Horizontal");
+            menu.vertical = Scenes.Add<Axis1DButton>("Vertical").Set("axis", "Vertical");
             return screens;
         }
 
@@ -63,7 +63,7 @@ namespace Tests
             camera.tag = "MainCamera";
             var video = Scenes.Create("Video", null, default, typeof(VideoPlayer), typeof(AudioSource));
             video.GetComponent<VideoPlayer>().clip = new VideoClip(2.0);
-            Play.Add<T>("Splash").Set("canvas", Scenes.Create("Logo")).Set("video", video)
+            Scenes.Add<T>("Splash").Set("canvas", Scenes.Create("Logo")).Set("video", video)
                 .Set("videoPlayer", video.GetComponent<VideoPlayer>()).Set("audioSource", video.GetComponent<AudioSource>())
                 .Set("audioListener", camera.GetComponent<AudioListener>()).Set("maxWaitLogo", 1.5f);
         }
@@ -139,7 +139,7 @@ namespace Tests
             VirtualKeyboard keyboard = null;
             Play.Scene(() =>
             {
-                Play.Add<ScoreboardManager>("Scoreboard");
+                Scenes.Add<ScoreboardManager>("Scoreboard");
                 Menu(canvas =>
                 {
                     var screen = Scenes.Create("Submit", canvas, default, typeof(RectTransform), typeof(SubmitScreen)).GetComponent<SubmitScreen>();
@@ -232,7 +232,7 @@ namespace Tests
                 PlayerPrefs.SetString("Score Name 0", "AAA");
                 PlayerPrefs.SetInt("Score Value 1", 200);
                 PlayerPrefs.SetString("Score Name 1", "BBB");
-                Play.Add<ScoreboardManager>("Scoreboard");
+                Scenes.Add<ScoreboardManager>("Scoreboard");
             });
             var board = ScoreboardManager.instance;
             board.AddScore(new ScoreboardEntry { name = "CCC", score = 250 });
@@ -255,9 +255,9 @@ namespace Tests
             bool quit = false;
             Play.Scene(() =>
             {
-                Play.Add<GameManager>("Game").Set("quit", Play.Add<KeyboardButton>("Quit").Set("keyCode", KeyCode.Escape))
-                    .Set("restart", Play.Add<KeyboardButton>("Restart").Set("keyCode", KeyCode.R));
-                time = Play.Add<TimeManager>("Time").Set("startPaused", false);
+                Scenes.Add<GameManager>("Game").Set("quit", Scenes.Add<KeyboardButton>("Quit").Set("keyCode", KeyCode.Escape))
+                    .Set("restart", Scenes.Add<KeyboardButton>("Restart").Set("keyCode", KeyCode.R));
+                time = Scenes.Add<TimeManager>("Time").Set("startPaused", false);
             });
             Application.quitting += () => quit = true;
             Engine.Run(1f);
@@ -274,43 +274,32 @@ namespace Tests
         [Fact]
         public void GameManagerExtensionQuitsClearsAndPauses()
         {
-            bool quit = false;
-            Engine.Reset();
-            Engine.scenes.Add(() => Play.Add<GameManagerExtension>("Game")
-                .Set("quit", Play.Add<KeyboardButton>("Quit").Set("keyCode", KeyCode.Escape))
-                .Set("clear", Play.Add<KeyboardButton>("Clear").Set("keyCode", KeyCode.Delete))
-                .Set("pause", Play.Add<KeyboardButton>("Pause").Set("keyCode", KeyCode.P)));
-            Engine.Load(0);
-            Application.quitting += () => quit = true;
+            var host = new Host(() => Scenes.Add<GameManagerExtension>("Game")
+                .Set("quit", Scenes.Add<KeyboardButton>("Quit").Set("keyCode", KeyCode.Escape))
+                .Set("clear", Scenes.Add<KeyboardButton>("Clear").Set("keyCode", KeyCode.Delete))
+                .Set("pause", Scenes.Add<KeyboardButton>("Pause").Set("keyCode", KeyCode.P)));
             var first = Object.FindObjectOfType<GameManagerExtension>();
-            void Press(KeyCode key)
-            {
-                Input.SetKey(key, true);
-                Engine.Frame();
-                Input.SetKey(key, false);
-                Engine.Frame();
-            }
             Time.timeScale = 0.5f;
-            Press(KeyCode.P);
+            host.Press(KeyCode.P);
             Assert.Equal(0f, Time.timeScale);
             PlayerPrefs.SetInt("Kept", 1);
-            Press(KeyCode.Delete);
+            host.Press(KeyCode.Delete);
             Assert.Equal(1f, Time.timeScale);
             Assert.False(PlayerPrefs.HasKey("Kept"));
             Assert.True(first == null);
             Assert.NotNull(Object.FindObjectOfType<GameManagerExtension>());
-            Press(KeyCode.P);
-            Press(KeyCode.P);
+            host.Press(KeyCode.P);
+            host.Press(KeyCode.P);
             Assert.Equal(1f, Time.timeScale);
-            Press(KeyCode.Escape);
-            Assert.True(quit);
+            host.Press(KeyCode.Escape);
+            Assert.True(host.Quit);
         }
 
         [Fact]
         public void TimeManagerStartsPausedAndAccumulatesWhilePlaying()
         {
             TimeManager time = null;
-            Play.Scene(() => time = Play.Add<TimeManager>("Time"));
+            Play.Scene(() => time = Scenes.Add<TimeManager>("Time"));
             Engine.Frame();
             Assert.True(time.isPause);
             Assert.Equal((0f, 0f), (time.Dt, time.Time));
