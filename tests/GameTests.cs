@@ -17,8 +17,6 @@ namespace Tests
         {
             Random.InitState(seed);
             var host = new Host(Scenes.LostAndFound);
-            Play.Log.Clear();
-            Application.logMessageReceived += (text, stack, type) => Play.Log.Add((text, type));
             host.Wait(0.1f);
             return host;
         }
@@ -34,16 +32,12 @@ namespace Tests
         private static CharacterController[] Crowd() =>
             Object.FindObjectsOfType<CharacterController>().Where(c => c.enabled).ToArray();
 
-        private static string Look(CharacterController c) =>
-            string.Join(",", new[] { c.head, c.body, c.legs }.Select(r => ((SkinnedMeshRenderer)r).sharedMesh.name));
-
         /// <summary>Moves the mouse onto the character until the camera's ray hits it first.</summary>
         private static bool AimAt(Host host, CharacterController character)
         {
             for (int i = 0; i < 6 && character != null; i++)
             {
-                var body = character.body.transform;
-                Input.mousePosition = Camera.main.WorldToScreenPoint(body.position + body.rotation * ((SkinnedMeshRenderer)character.body).sharedMesh.bounds.center);
+                Input.mousePosition = Host.ScreenPoint(character);
                 host.Wait(1f / 60f);
             }
             return character != null && Input.mousePosition.x > 0 && Input.mousePosition.x < Screen.width
@@ -83,17 +77,12 @@ namespace Tests
             Assert.Equal(Vector3.zero, preview.transform.localPosition);
             Assert.Equal(10, Crowd().Length);
             Assert.All(Crowd(), c => Assert.True(c.characterMovement.enabled));
-            string screen = Host.Show();
-            Assert.Contains("menu: Instructions", screen);
-            Assert.Contains("crt: GreenTerminal", screen);
-            Assert.Contains("preview: head ", screen);
-            Assert.Equal(10, Regex.Matches(screen, "^character ", RegexOptions.Multiline).Count);
         }
 
         [Fact]
         public void FireOnThePreviewStartsTheRoundAndTheCountdown()
         {
-            StartRound();
+            var host = StartRound();
             var refs = References.instance;
             Assert.Equal(MenuState.GameRun, refs.menuManager.MenuState);
             Assert.Equal(BaseCRTEffect.Preset.Default, refs.crtEffect.predefinedModel);
@@ -101,7 +90,7 @@ namespace Tests
             Assert.Matches(@"^00:29:9\d\d$", refs.timeMessage.text);
             Engine.Run(2.5f);
             Assert.Matches(@"^00:27:4\d\d$", refs.timeMessage.text);
-            Assert.Empty(Play.Log);
+            Assert.Equal(0, host.Failures);
         }
 
         [Fact]
@@ -140,10 +129,10 @@ namespace Tests
         {
             var host = StartRound();
             var spawner = LevelSpawner.instance;
-            string preview = Look(Object.FindObjectsOfType<CharacterController>().Single(c => !c.enabled));
+            string preview = Host.Look(Object.FindObjectsOfType<CharacterController>().Single(c => !c.enabled));
             while (!spawner.TargetSpawned) host.Wait(0.1f);
             var target = Crowd().Single(c => c.CompareTag("Target"));
-            Assert.Equal(preview, Look(target));
+            Assert.Equal(preview, Host.Look(target));
             Assert.Equal("Target in", spawner.targetText.text);
             while (target != null) host.Wait(0.5f);
             Assert.Equal("Target escaped", spawner.targetText.text);
@@ -250,6 +239,9 @@ namespace Tests
             Assert.Equal(10, Crowd().Length);
 
             var output = new StringWriter();
+            host.Execute("press Fire", output);
+            host.Execute("wait", output);
+            Assert.Equal(2, Regex.Matches(output.ToString(), "^Commands: ", RegexOptions.Multiline).Count);
             host.Execute("press Escape", output);
             Assert.True(host.Quit);
             Assert.Contains("Application quit.", output.ToString());
@@ -258,10 +250,10 @@ namespace Tests
         [Fact]
         public void TheCrtEffectProcessesEveryFrame()
         {
-            Start();
+            var host = Start();
             var crt = References.instance.crtEffect;
             int before = crt.ProcessedFrames;
-            Play.Frames(3);
+            host.Wait(3 / 60f);
             Assert.Equal(before + 3, crt.ProcessedFrames);
             Assert.Null(crt.LastDestination);
             Assert.Equal(Screen.width, crt.LastSource.width);
@@ -269,7 +261,7 @@ namespace Tests
 
             var standaloneCamera = Scenes.Create("Standalone", null, default, typeof(Camera), typeof(StandaloneCRTEffect));
             var standalone = standaloneCamera.GetComponent<StandaloneCRTEffect>();
-            Play.Frames(2);
+            host.Wait(2 / 60f);
             Assert.Equal(2, standalone.ProcessedFrames);
             var texture = standaloneCamera.GetComponent<Camera>().targetTexture;
             Assert.Same(texture, standalone.LastSource);

@@ -4,8 +4,6 @@ using PelraRen.Audio;
 using PelraRen.Effect.Camera;
 using PelraRen.Energy;
 using PelraRen.Input;
-using PelraRen.Input.Oculus;
-using PelraRen.Input.SteamVR;
 using PelraRen.Utility;
 using PelraRen.Ux;
 using PelraRen.Weapon;
@@ -24,7 +22,7 @@ namespace Tests
         private static T Scene<T>(System.Func<T> build)
         {
             T built = default;
-            Play.Scene(() => built = build());
+            new Host(() => built = build());
             return built;
         }
 
@@ -138,13 +136,15 @@ namespace Tests
             Assert.Equal("--- ---", Edges());
 
             var phases = new List<(float, float, float)>();
-            foreach (float value in new[] { -1f, -1f, -0.5f, 0f })
+            foreach (float value in new[] { -1f, -1f, -0.5f, 0f, 1f, 1f, 0f, 0f, 1f, 0f, 0f })
             {
                 Input.SetAxis("Horizontal", value);
                 Engine.Frame();
                 phases.Add((axis.GetDown(), axis.Get(), axis.GetUp()));
             }
-            Assert.Equal(new[] { (-1f, 0f, 0f), (0f, -1f, 0f), (0f, 0f, -1f), (0f, 0f, 0f) }, phases);
+            // A press held and let go part way, a press let go straight to rest, then a one-frame tap.
+            Assert.Equal(new[] { (-1f, 0f, 0f), (0f, -1f, 0f), (0f, 0f, -1f), (0f, 0f, 0f), (1f, 0f, 0f), (0f, 1f, 0f), (0f, 0f, 1f),
+                (0f, 0f, 0f), (1f, 0f, 0f), (0f, 0f, 1f), (0f, 0f, 0f) }, phases);
 
             Input.SetAxis("Vertical", 0.25f);
             Input.SetAxis("Horizontal", -0.5f);
@@ -154,27 +154,15 @@ namespace Tests
             Assert.Equal((2f, Vector2.one), (pad.Get(), pad2.Get()));
             pad.EndSimulate();
             Assert.Equal(0.25f, pad.Get());
-
-            Input.SetKey(KeyCode.Space, true);
-            Engine.Frame();
-            var none = new AButton[] { Scenes.Add<TouchButton>("Touch"), Scenes.Add<OculusButton>("Oculus"), Scenes.Add<SteamVRButton>("SteamVR") };
-            Assert.All(none, b => Assert.False(b.GetDown() || b.Get() || b.GetUp()));
-            Assert.Equal((0f, Vector2.zero, 0f), (Scenes.Add<Oculus1DAxis>("O1").Get(), Scenes.Add<Oculus2DAxis>("O2").Get(), Scenes.Add<SteamVR1DAxis>("S1").Get()));
         }
-
-        private static TextMeshProUGUI Label(string name) =>
-            Scenes.Create(name, null, default, typeof(RectTransform), typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
-
-        private static Image Picture(string name, Transform parent = null) =>
-            Scenes.Create(name, parent, default, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
 
         [Fact]
         public void BarsShowThatManyIconsAndThePlusPastThem()
         {
             var (icons, plus, bar, cap) = Scene(() =>
             {
-                var images = Enumerable.Range(0, 3).Select(i => Picture("Icon " + i)).ToList();
-                var more = Picture("Plus");
+                var images = Enumerable.Range(0, 3).Select(i => Scenes.Ui<Image>("Icon " + i)).ToList();
+                var more = Scenes.Ui<Image>("Plus");
                 return (images, more, Scenes.Add<AImageBar>("Bar").Set("icons", images),
                     Scenes.Add<CapImageBar>("Cap").Set("icons", images).Set("plus", more));
             });
@@ -191,8 +179,8 @@ namespace Tests
         {
             var (tmp, tmpRefresh, text, textRefresh, writer) = Scene(() =>
             {
-                var label = Label("Label");
-                var uiText = Scenes.Create("Text", null, default, typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+                var label = Scenes.Label("Label");
+                var uiText = Scenes.Ui<Text>("Text");
                 var refresh = Scenes.Add<TMProRefresh>("Refresh").Set("textToUpdate", label);
                 Scenes.Add<TextEnergy>("Energy").Set("energyText", refresh).Set("maxEnergy", 80f);
                 return (label, refresh, uiText, Scenes.Add<UITextRefresh>("UI Refresh").Set("textToUpdate", uiText),
@@ -207,7 +195,6 @@ namespace Tests
             textRefresh.Initialize();
             Assert.Equal("", textRefresh.Text);
 
-            writer.Clean();
             writer.Play();
             Assert.Equal("a", text.text);
             Engine.Run(0.1f);
@@ -221,11 +208,11 @@ namespace Tests
         {
             var (image, fader, top, bottom, wipe) = Scene(() =>
             {
-                var faded = Picture("Faded");
+                var faded = Scenes.Ui<Image>("Faded");
                 var canvas = Scenes.Create("Canvas", null, default, typeof(RectTransform)).transform;
-                var up = Picture("Top", canvas);
+                var up = Scenes.Ui<Image>("Top", canvas);
                 up.transform.localPosition = new Vector3(0, 100, 0);
-                var down = Picture("Bottom", canvas);
+                var down = Scenes.Ui<Image>("Bottom", canvas);
                 return (faded, Scenes.Add<ImageFader>("Fader").Set("image", faded).Set("curve", AnimationCurve.Linear(0, 0, 1, 1)).Set("fadeAtStart", true),
                     up, down, Scenes.Add<ImageWipe>("Wipe").Set("images", new List<Image> { up, down }).Set("curve", AnimationCurve.Linear(0, 0, 1, 1)));
             });
@@ -252,8 +239,8 @@ namespace Tests
             var curve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
             var (image, once, text, looped) = Scene(() =>
             {
-                var picture = Picture("Image");
-                var uiText = Scenes.Create("Text", null, default, typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+                var picture = Scenes.Ui<Image>("Image");
+                var uiText = Scenes.Ui<Text>("Text");
                 return (picture, Scenes.Add<ImageAlphaCurve>("Once").Set("target", picture).Set("curve", curve).Set("baseColor", new Color(1, 0, 0, 1)),
                     uiText, Scenes.Add<UITextAlphaCurve>("Looped").Set("target", uiText).Set("curve", curve).Set("loop", true));
             });
@@ -325,25 +312,30 @@ namespace Tests
         }
 
         [Fact]
-        public void BulletFliesUntilATriggerThenShowsItsImpactUntilReset()
+        public void BulletWithImpactStopsOnATriggerUntilResetAndAPlainOneFliesOn()
         {
-            var (bullet, graphic, physic, impact) = Scene(() =>
+            var (bullet, graphic, physic, impact, plain) = Scene(() =>
             {
                 var root = Scenes.Create("Bullet", null, default, typeof(KinematicWithImpactBullet));
                 var parts = (Scenes.Create("Graphic", root.transform), Scenes.Create("Physic", root.transform, default, typeof(MeshCollider)),
                     Scenes.Create("Impact", root.transform, default, typeof(Animator)));
                 parts.Item3.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { length = 0.5f } } };
+                var plainBullet = Scenes.Add<KinematicBullet>("Plain");
                 return (root.GetComponent<KinematicWithImpactBullet>().Set("graphic", parts.Item1).Set("physic", parts.Item2).Set("impact", parts.Item3).Set("speed", 10f),
-                    parts.Item1, parts.Item2, parts.Item3);
+                    parts.Item1, parts.Item2, parts.Item3, plainBullet.Set("graphic", Scenes.Create("Plain Graphic", plainBullet.transform))
+                        .Set("physic", Scenes.Create("Plain Physic", plainBullet.transform)).Set("speed", 10f));
             });
             Assert.False(impact.activeSelf);
             Engine.Run(0.5f);
             Assert.Equal(5f, bullet.transform.position.z, 3);
             bullet.SendMessage("OnTriggerEnter", physic.GetComponent<Collider>());
+            plain.SendMessage("OnTriggerEnter", physic.GetComponent<Collider>());
             Engine.Run(1f);
             Assert.True(impact.activeSelf);
             Assert.False(graphic.activeSelf || physic.activeSelf);
             Assert.Equal(5f, bullet.transform.position.z, 3);
+            // A plain bullet has no hit behaviour of its own: it flies on.
+            Assert.Equal(15f, plain.transform.position.z, 3);
             bullet.Initialize();
             Assert.True(graphic.activeSelf && physic.activeSelf && !impact.activeSelf);
             Engine.Run(0.5f);

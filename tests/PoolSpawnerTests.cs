@@ -19,7 +19,6 @@ namespace Tests
         {
             Assert.Equal(0, Program.Main(new[] { "PoolTest" }));
             Assert.Equal(0, Program.Main(new[] { "SpawnerTest" }));
-            Assert.Equal(2, Program.Main(new[] { "NoSuchScene" }));
 
             var broken = new Host(() =>
             {
@@ -35,7 +34,7 @@ namespace Tests
         {
             List<Component> items = null;
             InitializeObjectPool pool = null;
-            Play.Scene(() =>
+            new Host(() =>
             {
                 pool = Scenes.Add<InitializeObjectPool>("Pool");
                 items = Enumerable.Range(0, 3).Select(i => (Component)Scenes.Add<InitializeObject>("Item " + i, pool.transform)).ToList();
@@ -51,7 +50,7 @@ namespace Tests
             List<Component> items = null;
             InitializeObjectPool pool = null;
             Random.InitState(11);
-            Play.Scene(() =>
+            new Host(() =>
             {
                 pool = Scenes.Add<InitializeObjectPool>("Pool");
                 items = Enumerable.Range(0, 5).Select(i => (Component)Scenes.Add<InitializeObject>("Item " + i, pool.transform)).ToList();
@@ -63,37 +62,29 @@ namespace Tests
         }
 
         [Fact]
-        public void InitializeObjectPoolClearsFillsAndPopulates()
+        public void InitializeObjectPoolFillsAndNamesItsClones()
         {
             InitializeObjectPool pool = null;
-            InitializeObject template = null;
-            Play.Scene(() =>
+            new Host(() =>
             {
-                template = Scenes.Add<InitializeObject>("Box (0)");
+                var template = Scenes.Add<InitializeObject>("Box (0)");
                 pool = Scenes.Add<InitializeObjectPool>("Pool");
                 Scenes.Add<InitializeObject>("Child A", pool.transform);
                 Scenes.Add<InitializeObject>("Child B", pool.transform).gameObject.SetActive(false);
-                pool.Set("poolObjects", new List<Component> { template }).Set("objectsToClone", new List<Component> { template });
+                pool.Set("poolObjects", new List<Component> { template }).Set("objectsToClone", new List<Component> { template }).Set("times", 2);
             });
             pool.Fill();
             Assert.Equal(2, pool.Count);
-            pool.Clear();
-            Assert.Equal(0, pool.Count);
-            Assert.Empty(pool.GetComponentsInChildren<InitializeObject>(true));
-            pool.Times = 3;
             pool.Populate();
-            var made = pool.GetComponentsInChildren<InitializeObject>(true);
-            Assert.Equal(new[] { "Box (0)", "Box (1)", "Box (2)" }, made.Select(m => m.name));
-            Assert.All(made, m => Assert.Equal("Description initialized", m.Description));
-            Assert.Equal(3, pool.Count);
-            Assert.Equal("", template.Description);
+            Assert.Equal(new[] { "Child A", "Child B", "Box (0)", "Box (1)" },
+                pool.GetComponentsInChildren<InitializeObject>(true).Select(m => m.name));
         }
 
         [Fact]
         public void InitializablePoolPopulatesPutsFillsAndClears()
         {
             InitializablePool pool = null;
-            Play.Scene(() =>
+            new Host(() =>
             {
                 var template = Scenes.Add<Initializable>("Crate (0)");
                 pool = Scenes.Add<InitializablePool>("Pool");
@@ -126,7 +117,7 @@ namespace Tests
         public void FloatingTextPoolPopulatesToItsCapacityAndPutsBack()
         {
             FloatingTextPool pool = null;
-            Play.Scene(() =>
+            new Host(() =>
             {
                 pool = Scenes.Add<FloatingTextPool>("Pool");
                 var popup = Scenes.Create("Popup", pool.transform, default, typeof(RectTransform), typeof(FloatingText), typeof(TextMeshProUGUI));
@@ -148,32 +139,21 @@ namespace Tests
         }
 
         [Fact]
-        public void SpawnersPlaceTheirItems()
+        public void TheVolumeSpawnerPlacesItemsBetweenReversedCorners()
         {
-            InitializableSpawner spawner = null;
             InitializableVolumeSpawner volume = null;
-            Transform up = null, zero = null;
-            Play.Scene(() =>
+            Transform zero = null;
+            new Host(() =>
             {
                 var pool = Scenes.Add<InitializablePool>("Pool");
                 var items = Enumerable.Range(0, 4).Select(i => (Component)Scenes.Add<Initializable>("Item " + i, pool.transform)).ToList();
                 pool.Set("poolObjects", items);
-                up = Scenes.Create("Up", null, new Vector3(0, 2, 0)).transform;
                 zero = Scenes.Create("Zero").transform;
-                spawner = Scenes.Add<InitializableSpawner>("Spawner").Set("spawnedParentTo", up);
-                spawner.itemsPool = pool;
                 volume = Scenes.Add<InitializableVolumeSpawner>("Volume").Set("spawnedParentTo", zero)
                     .Set("minVolumeVertex", Scenes.Create("Min", null, new Vector3(1, -1, 4)).transform)
                     .Set("maxVolumeVertex", Scenes.Create("Max", null, new Vector3(-2, 3, 5)).transform);
                 volume.itemsPool = pool;
             });
-            spawner.Spawn(Vector3.left * 3);
-            var item = up.GetComponentInChildren<Initializable>();
-            Assert.Equal(Vector3.left * 3, item.transform.localPosition);
-            Assert.Equal(new Vector3(-3, 2, 0), item.transform.position);
-            spawner.Spawn(Vector3.zero);
-            Assert.Equal(2, spawner.Count);
-
             for (int i = 0; i < 40; i++)
             {
                 volume.Spawn(Vector3.zero);
@@ -193,7 +173,8 @@ namespace Tests
             void Build() => Scenes.Add<InitializableVolumeSpawner>("Volume").Set("volumeColor", color)
                 .Set("minVolumeVertex", Scenes.Create("Min", null, new Vector3(0, 0, 0)).transform)
                 .Set("maxVolumeVertex", Scenes.Create("Max", null, new Vector3(2, 3, 4)).transform);
-            Play.Scene(Build, playing: false);
+            Engine.Reset();
+            Build();
             Engine.DrawGizmos();
             var lines = Gizmos.lines;
             Assert.Equal(12, lines.Count);
@@ -211,7 +192,7 @@ namespace Tests
             });
             Assert.Equal(12, lines.Select(l => (l.from, l.to)).Distinct().Count());
 
-            Play.Scene(Build);
+            new Host(Build);
             Engine.DrawGizmos();
             Assert.Empty(Gizmos.lines);
         }

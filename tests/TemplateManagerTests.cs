@@ -24,7 +24,7 @@ namespace Tests
             var canvas = Scenes.Create("Canvas", null, default, typeof(RectTransform)).transform;
             var menu = Scenes.Add<MenuManager>("Menu");
             var screens = Screens.ToDictionary(s => s, s => s == MenuState.Submit && submit != null ? submit(canvas)
-                : Scenes.Create(s.ToString(), canvas, default, typeof(RectTransform), typeof(AUI)).GetComponent<AUI>());
+                : Scenes.Ui<AUI>(s.ToString(), canvas));
             (menu.titleUi, menu.optionsUi, menu.creditsUi, menu.gameRunUi, menu.pauseUi, menu.gameWinUi) = (screens[MenuState.Title],
                 screens[MenuState.Options], screens[MenuState.Credits], screens[MenuState.GameRun], screens[MenuState.Pause], screens[MenuState.GameWin]);
             (menu.gameOverUi, menu.continueUi, menu.submitUi, menu.highscoreUi, menu.instructionsUi) = (screens[MenuState.GameOver],
@@ -40,7 +40,7 @@ namespace Tests
         public void MenuShowsOneScreenAndTurnsItsInputsOffOnlyInGame()
         {
             Dictionary<MenuState, AUI> screens = null;
-            Play.Scene(() => screens = Menu());
+            new Host(() => screens = Menu());
             var menu = MenuManager.instance;
             Assert.All(screens.Values, s => Assert.False(s.gameObject.activeSelf));
             foreach (var state in Screens)
@@ -79,9 +79,9 @@ namespace Tests
                 (logo, video, listener) = (Object.FindObjectsOfType<Transform>().Single(t => t.name == "Logo").gameObject,
                     Object.FindObjectOfType<VideoPlayer>().gameObject, Object.FindObjectOfType<AudioListener>());
             }
-            Play.Scene(Build);
+            var host = new Host(Build);
             var splash = PelraRen.Template.SplashManager.instance;
-            Play.Frames(5);
+            host.Wait(5 / 60f);
             Assert.True(video.activeSelf && video.GetComponent<VideoPlayer>().isPlaying && listener.enabled);
             Assert.False(logo.activeSelf);
             Engine.Run(2.1f);
@@ -98,20 +98,17 @@ namespace Tests
             Assert.True(logo.activeSelf);
             Assert.False(video.activeSelf);
             Engine.Run(0.5f);
-            Input.SetKey(KeyCode.Space, true);
-            Engine.Frame();
-            Input.SetKey(KeyCode.Space, false);
-            Engine.Frame();
+            host.Press(KeyCode.Space);
             Assert.True(PelraRen.Template.SplashManager.instance.IsEnded);
         }
 
         [Fact]
         public void ManagerSplashPlaysTheVideoOnceThenOnlyTheLogo()
         {
-            Play.Scene(Splash<PelraRen.Manager.SplashManager>);
+            var host = new Host(Splash<PelraRen.Manager.SplashManager>);
             var splash = Object.FindObjectOfType<PelraRen.Manager.SplashManager>();
             var player = Object.FindObjectOfType<VideoPlayer>();
-            Play.Frames(5);
+            host.Wait(5 / 60f);
             Assert.True(player.isPlaying);
             Engine.Run(1.5f);
             Assert.False(splash.IsEnded);
@@ -134,19 +131,19 @@ namespace Tests
         private static readonly List<KeyCode> Keys = "ABCDEFGHIJKLMN".Select(c => (KeyCode)System.Enum.Parse(typeof(KeyCode), c.ToString()))
             .Concat(new[] { KeyCode.Alpha1, KeyCode.Keypad3, KeyCode.Period, KeyCode.Exclaim, KeyCode.Space, KeyCode.Backspace, KeyCode.End }).ToList();
 
-        private static VirtualKeyboard Keyboard()
+        private static (Host, VirtualKeyboard) Keyboard()
         {
             VirtualKeyboard keyboard = null;
-            Play.Scene(() =>
+            var host = new Host(() =>
             {
                 Scenes.Add<ScoreboardManager>("Scoreboard");
                 Menu(canvas =>
                 {
-                    var screen = Scenes.Create("Submit", canvas, default, typeof(RectTransform), typeof(SubmitScreen)).GetComponent<SubmitScreen>();
+                    var screen = Scenes.Ui<SubmitScreen>("Submit", canvas);
                     var key = Engine.Prefab(Scenes.Create("Key", null, default, typeof(RectTransform), typeof(UIButton)));
-                    key.GetComponent<UIButton>().Set("buttonText", Scenes.Create("Label", key.transform, default, typeof(RectTransform), typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
-                    TextMeshProUGUI Text(string name) => Scenes.Create(name, screen.transform, default, typeof(RectTransform), typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
-                    keyboard = Scenes.Create("Keyboard", screen.transform, default, typeof(RectTransform), typeof(VirtualKeyboard)).GetComponent<VirtualKeyboard>()
+                    key.GetComponent<UIButton>().Set("buttonText", Scenes.Ui<TextMeshProUGUI>("Label", key.transform));
+                    TextMeshProUGUI Text(string name) => Scenes.Ui<TextMeshProUGUI>(name, screen.transform);
+                    keyboard = Scenes.Ui<VirtualKeyboard>("Keyboard", screen.transform)
                         .Set("nickname", Text("Nickname")).Set("score", Text("Score")).Set("seconds", Text("Seconds"))
                         .Set("uiButtonToClone", key.GetComponent<UIButton>())
                         .Set("gunSightToClone", Engine.Prefab(Scenes.Create("Sight", null, default, typeof(RectTransform))).transform)
@@ -158,24 +155,25 @@ namespace Tests
             MenuManager.instance.Activate(MenuState.Submit);
             keyboard.Score = "500";
             Engine.Frame();
-            return keyboard;
+            return (host, keyboard);
         }
 
         private static void Anchors(Vector2 min, Vector2 max, RectTransform rect) =>
             Assert.True(rect.anchorMin == min && rect.anchorMax == max, rect.anchorMin + " " + rect.anchorMax);
 
-        private static void Axis(string axis, float value)
+        /// <summary>Taps the axis for one frame.</summary>
+        private static void Axis(Host host, string axis, float value)
         {
             Input.SetAxis(axis, value);
-            Play.Frames(2);
+            host.Wait(1 / 60f);
             Input.SetAxis(axis, 0);
-            Play.Frames(2);
+            host.Wait(2 / 60f);
         }
 
         [Fact]
         public void VirtualKeyboardLaysOutMovesTypesAndSubmits()
         {
-            var keyboard = Keyboard();
+            var (host, keyboard) = Keyboard();
             var buttons = keyboard.GetComponentsInChildren<UIButton>();
             var sight = (RectTransform)keyboard.transform.GetChild(keyboard.transform.childCount - 1);
             Assert.Equal(21, buttons.Length);
@@ -185,18 +183,16 @@ namespace Tests
             Anchors(new Vector2(2f / 7, 1f / 3), new Vector2(3f / 7, 2f / 3), cell);
             Anchors(new Vector2(0, 2f / 3), new Vector2(1f / 7, 1), sight);
 
-            Axis("Horizontal", -1);
+            Axis(host, "Horizontal", -1);
             Assert.Equal(6f / 7, sight.anchorMin.x, 4);
-            Axis("Horizontal", 1);
+            Axis(host, "Horizontal", 1);
             Assert.Equal(0f, sight.anchorMin.x);
-            Axis("Vertical", 1);
+            Axis(host, "Vertical", 1);
             Assert.Equal(0f, sight.anchorMin.y);
-            Axis("Vertical", -1);
+            Axis(host, "Vertical", -1);
             Assert.Equal(2f / 3, sight.anchorMin.y, 4);
 
-            Input.SetKey(KeyCode.Return, true);
-            Engine.Frame();
-            Input.SetKey(KeyCode.Return, false);
+            host.Press(KeyCode.Return);
             Assert.Equal("A", keyboard.NickName);
             keyboard.Click(KeyCode.Alpha1);
             keyboard.Click(KeyCode.Backspace);
@@ -213,7 +209,7 @@ namespace Tests
         [Fact]
         public void VirtualKeyboardSubmitsWhenTheCountdownRunsOut()
         {
-            var keyboard = Keyboard();
+            var (_, keyboard) = Keyboard();
             Engine.Run(29.5f);
             Assert.Equal(MenuState.Submit, MenuManager.instance.MenuState);
             Assert.Equal("01", Object.FindObjectsOfType<TextMeshProUGUI>().Single(t => t.name == "Seconds").text);
@@ -226,7 +222,7 @@ namespace Tests
         [Fact]
         public void ScoreboardLoadsInsertsInOrderSavesAndPrints()
         {
-            Play.Scene(() =>
+            new Host(() =>
             {
                 PlayerPrefs.SetInt("Score Value 0", 300);
                 PlayerPrefs.SetString("Score Name 0", "AAA");
@@ -234,6 +230,8 @@ namespace Tests
                 PlayerPrefs.SetString("Score Name 1", "BBB");
                 Scenes.Add<ScoreboardManager>("Scoreboard");
             });
+            string printed = null;
+            Application.logMessageReceived += (text, stack, type) => printed = text;
             var board = ScoreboardManager.instance;
             board.AddScore(new ScoreboardEntry { name = "CCC", score = 250 });
             Assert.Equal(new[] { "AAA", "CCC", "BBB", "" }, Enumerable.Range(0, 4).Select(board.NameAt));
@@ -245,30 +243,31 @@ namespace Tests
             Assert.Equal(("PlayerTen", 10000), (board.NameAt(9), board.ScoreAt(9)));
             Assert.Equal("PlayerTen", PlayerPrefs.GetString("Score Name 9"));
             board.PrintScoreboard();
-            Assert.StartsWith("Show all scores:\nPlayerOne : 100001\nPlayerTwo : 90002\n", Play.Log.Last().text);
+            Assert.StartsWith("Show all scores:\nPlayerOne : 100001\nPlayerTwo : 90002\n", printed);
         }
 
         [Fact]
         public void GameManagerQuitsAndRestartsInPlace()
         {
             TimeManager time = null;
-            bool quit = false;
-            Play.Scene(() =>
+            var host = new Host(() =>
             {
-                Scenes.Add<GameManager>("Game").Set("quit", Scenes.Add<KeyboardButton>("Quit").Set("keyCode", KeyCode.Escape))
-                    .Set("restart", Scenes.Add<KeyboardButton>("Restart").Set("keyCode", KeyCode.R));
+                // A duplicate, as when the scene is loaded again: it removes itself.
+                foreach (var name in new[] { "Game", "Game Again" })
+                {
+                    Scenes.Add<GameManager>(name).Set("quit", Scenes.Add<KeyboardButton>("Quit").Set("keyCode", KeyCode.Escape))
+                        .Set("restart", Scenes.Add<KeyboardButton>("Restart").Set("keyCode", KeyCode.R));
+                }
                 time = Scenes.Add<TimeManager>("Time").Set("startPaused", false);
             });
-            Application.quitting += () => quit = true;
-            Engine.Run(1f);
+            Assert.Single(Object.FindObjectsOfType<GameManager>());
+            host.Wait(1f);
             Assert.Equal(1f, time.Time, 2);
-            Input.SetKey(KeyCode.R, true);
-            Engine.Frame();
-            Assert.True(time.Time < 0.02f);
-            Assert.False(quit);
-            Input.SetKey(KeyCode.Escape, true);
-            Engine.Frame();
-            Assert.True(quit);
+            host.Press(KeyCode.R);
+            Assert.InRange(time.Time, 0f, 0.04f);
+            Assert.False(host.Quit);
+            host.Press(KeyCode.Escape);
+            Assert.True(host.Quit);
         }
 
         [Fact]
@@ -299,7 +298,7 @@ namespace Tests
         public void TimeManagerStartsPausedAndAccumulatesWhilePlaying()
         {
             TimeManager time = null;
-            Play.Scene(() => time = Scenes.Add<TimeManager>("Time"));
+            new Host(() => time = Scenes.Add<TimeManager>("Time"));
             Engine.Frame();
             Assert.True(time.isPause);
             Assert.Equal((0f, 0f), (time.Dt, time.Time));

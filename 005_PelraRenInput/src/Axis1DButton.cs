@@ -7,6 +7,7 @@ namespace PelraRen.Input
         [SerializeField] private string axis               = "Horizontal";
         [SerializeField] private float  holdThreshold      = 0.99f;
         private                  State  state              = State.Idle;
+        private                  float  direction          = 0;
 
         private void Awake()
         {
@@ -26,6 +27,7 @@ namespace PelraRen.Input
                     if (value != 0)
                     {
                         state = State.Click;
+                        direction = value > 0 ? 1f : -1f;
                     }
 
                     break;
@@ -33,9 +35,14 @@ namespace PelraRen.Input
                 case State.Click:
                 {
                     // Click always moves to Hold on the next frame while the axis stays nonzero.
+                    // A tap back to zero ends it with a Release.
                     if (value != 0)
                     {
                         state = State.Hold;
+                    }
+                    else
+                    {
+                        state = State.Release;
                     }
                     
                     break;
@@ -73,9 +80,7 @@ namespace PelraRen.Input
         {
             if (state == State.Hold)
             {
-                // The sign is read again from the live axis, so a value of exactly 0 here yields
-                // -1.
-                return UnityEngine.Input.GetAxis(axis) > 0 ? 1f : -1f;
+                return direction;
             }
             
             return 0;
@@ -85,7 +90,7 @@ namespace PelraRen.Input
         {
             if (state == State.Release)
             {
-                return UnityEngine.Input.GetAxis(axis) > 0 ? 1f : -1f;
+                return direction;
             }
             
             return 0;
@@ -95,7 +100,7 @@ namespace PelraRen.Input
         {
             if (state == State.Click)
             {
-                return UnityEngine.Input.GetAxis(axis) > 0 ? 1f : -1f;
+                return direction;
             }
             
             return 0;

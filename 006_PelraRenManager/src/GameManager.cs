@@ -40,11 +40,11 @@ namespace PelraRen.Manager {
     }
 
     /// <summary>
-    /// Initialises the scene's other IInitialize components again, in place.
+    /// Initialises the scene's other IInitialize components again, in place; GameManagers are skipped.
     /// </summary>
     public void Initialize() {
       foreach (var behaviour in FindObjectsOfType<MonoBehaviour>()) {
-        if (behaviour != this && behaviour is IInitialize initializable) {
+        if (!(behaviour is GameManager) && behaviour is IInitialize initializable) {
           initializable.Initialize();
         }
       }

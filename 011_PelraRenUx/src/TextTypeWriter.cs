@@ -11,13 +11,12 @@ namespace PelraRen.Ux
         [SerializeField] public string story;
         [SerializeField] private float delay = .125f;
 
-        private string typedText;
+        private string typedText = "";
 
         private void Awake()
         {
             NoDebug.Assert(textRefresh != null, "Missing text refresh reference", this);
 
-            // typedText is still null here.
             textRefresh.Text = typedText;
         }
         public string Story

@@ -30,11 +30,7 @@ namespace PelraRen.Weapon {
             transform.position += transform.forward * speed * Time.deltaTime;
         }
 
-        /// <summary>
-        /// A plain bullet is spent on any trigger contact.
-        /// </summary>
         protected virtual void OnTriggerEnter(Collider other) {
-            gameObject.SetActive(false);
         }
     }
 }

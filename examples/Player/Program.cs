@@ -82,19 +82,19 @@ namespace Player
         public void Execute(string line, TextWriter output)
         {
             var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+            bool Number(int i, out float number) => float.TryParse(words.ElementAtOrDefault(i), NumberStyles.Float, CultureInfo.InvariantCulture, out number);
             switch (words.FirstOrDefault())
             {
                 case null:
                     return;
-                case "wait":
-                    Wait(Number(1));
+                case "wait" when Number(1, out float seconds):
+                    Wait(seconds);
                     break;
-                case "mouse":
-                    Input.mousePosition = new Vector3(Number(1), Number(2), 0);
+                case "mouse" when Number(1, out float x) && Number(2, out float y):
+                    Input.mousePosition = new Vector3(x, y, 0);
                     break;
-                case "press":
-                    Press(Enum.Parse<KeyCode>(words[1], true));
+                case "press" when Enum.TryParse(words.ElementAtOrDefault(1), true, out KeyCode key):
+                    Press(key);
                     break;
                 case "show":
                     output.Write(Show());
@@ -119,17 +119,26 @@ namespace Player
             }
             foreach (var character in UnityEngine.Object.FindObjectsOfType<CharacterController>())
             {
-                string look = "head " + Mesh(character.head) + ", body " + Mesh(character.body) + ", legs " + Mesh(character.legs);
                 if (!character.enabled)
                 {
-                    screen.AppendLine("preview: " + look);
+                    screen.AppendLine("preview: " + Look(character));
                     continue;
                 }
-                var body = character.body.transform;
-                var point = Camera.main.WorldToScreenPoint(body.position + body.rotation * ((SkinnedMeshRenderer)character.body).sharedMesh.bounds.center);
-                screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "character {0}: at {1:F0} {2:F0}, {3}", character.name, point.x, point.y, look));
+                var point = ScreenPoint(character);
+                screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "character {0}: at {1:F0} {2:F0}, {3}", character.name, point.x, point.y, Look(character)));
             }
             return screen.ToString();
+        }
+
+        /// <summary>The character's head, body and legs meshes.</summary>
+        public static string Look(CharacterController character) =>
+            "head " + Mesh(character.head) + ", body " + Mesh(character.body) + ", legs " + Mesh(character.legs);
+
+        /// <summary>Where the middle of the character's body is on the screen, to aim at.</summary>
+        public static Vector3 ScreenPoint(CharacterController character)
+        {
+            var body = character.body.transform;
+            return Camera.main.WorldToScreenPoint(body.position + body.rotation * ((SkinnedMeshRenderer)character.body).sharedMesh.bounds.center);
         }
 
         private static string Mesh(Renderer part) => ((SkinnedMeshRenderer)part).sharedMesh.name;

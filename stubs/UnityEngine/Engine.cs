@@ -41,9 +41,7 @@ namespace UnityEngine
             Input.Reset();
             PlayerPrefs.DeleteAll();
             Gizmos.lines.Clear();
-            Camera.onPreCull = null;
             Camera.onPostRender = null;
-            Screen.SetResolution(1280, 720, true);
         }
 
         /// <summary>Marks an object as a prefab: outside the scene, it gets no messages.</summary>
@@ -230,7 +228,6 @@ namespace UnityEngine
             {
                 var behaviours = cam.gameObject.components.OfType<Behaviour>().Where(b => b.enabled).ToList();
                 foreach (var b in behaviours) Send(b, "OnPreCull");
-                Camera.onPreCull?.Invoke(cam);
                 var effects = behaviours.Where(b => !b.destroyed && Find(b.GetType(), "OnRenderImage", 2) != null).ToList();
                 var source = new RenderTexture(cam.pixelWidth, cam.pixelHeight, 24);
                 for (int i = 0; i < effects.Count; i++)
@@ -260,15 +257,9 @@ namespace UnityEngine
                     go.transform.SetParent(null, false);
                     objects.Remove(go);
                     break;
-                case Transform _:
-                    Debug.LogError("Can't destroy a Transform; destroy its GameObject instead.");
-                    break;
                 case Component c:
                     c.destroyed = true;
                     c.gameObject.components.Remove(c);
-                    break;
-                default:
-                    obj.destroyed = true;
                     break;
             }
         }
@@ -434,14 +425,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1280;
-        public static int height { get; private set; } = 720;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
+        public static int width { get; } = 1280;
+        public static int height { get; } = 720;
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -471,7 +456,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Write(LogType.Log, message);
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
         public static void Assert(bool condition, object message) => Assert(condition, message, null);
 
@@ -510,14 +494,14 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Exclaim = 33, Period = 46,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Exclaim = 33, Period = 46,
+        Alpha1 = 49, Alpha5 = 53,
         Question = 63,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, P = 112, R = 114,
         Delete = 127,
-        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End,
-        Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
+        Keypad3 = 259,
+        End = 279,
+        Mouse0 = 323, Mouse1
     }
 }
 

@@ -7,6 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
+#pragma warning disable CS0660, CS0661 // == is Unity's null-after-destroy; Equals stays by reference.
     public class Object
     {
         private string objectName = "";
@@ -26,9 +27,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
-        public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name + " (" + GetType().Name + ")";
 
         public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, parent);
@@ -68,11 +66,9 @@ namespace UnityEngine
         }
 
         public Transform transform { get; }
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -80,8 +76,6 @@ namespace UnityEngine
             active = value;
             if (value) Engine.AwakeHierarchy(this);
         }
-
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type)
         {

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public delegate void CameraCallback(Camera cam);
 
-        public static CameraCallback onPreCull;
         public static CameraCallback onPostRender;
 
         public float fieldOfView { get; set; } = 60f;
@@ -52,7 +51,7 @@ namespace UnityEngine
             {
                 if (collider.Raycast(ray, out float distance) && distance <= maxDistance && (!any || distance < hitInfo.distance))
                 {
-                    hitInfo = new RaycastHit { collider = collider, distance = distance, point = ray.GetPoint(distance) };
+                    hitInfo = new RaycastHit { collider = collider, distance = distance };
                     any = true;
                 }
             }
@@ -112,15 +111,14 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) : this(source.shader)
+        public Material(Shader shader) { }
+        public Material(Material source)
         {
             name = source.name;
             color = source.color;
             mainTextureOffset = source.mainTextureOffset;
         }
 
-        public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
         public Vector2 mainTextureOffset { get; set; }
     }
@@ -259,7 +257,6 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public class AudioListener : Behaviour { }
