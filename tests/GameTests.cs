@@ -125,6 +125,36 @@ namespace Tests
         }
 
         [Fact]
+        public void NoBystanderWearsTheTargetsWholeLook()
+        {
+            Start();
+            string preview = Host.Look(Object.FindObjectsOfType<CharacterController>().Single(c => !c.enabled));
+            for (int i = 0; i < 2000; i++) LevelSpawner.instance.Spawn(-1);
+            Assert.DoesNotContain(preview, Crowd().Select(Host.Look));
+        }
+
+        [Fact]
+        public void APresetBackwardWalkerCrossesFromTheEndAndPausesOnlyOnARollThatPasses()
+        {
+            var host = Start(5);
+            var prefab = LevelSpawner.instance.characterPrefab.characterMovement;
+            prefab.forward = -1;
+            prefab.idle = new Vector2(0.02f, 1f);
+            LevelSpawner.instance.Spawn(-1);
+            var walker = Crowd().Single(c => c.name == "Character (-1)");
+            Assert.Equal(12f, walker.transform.position.x, 3);
+            bool paused = false;
+            for (int frame = 0; frame < 60 * 5; frame++)
+            {
+                float x = walker.transform.position.x;
+                host.Wait(1f / 60f);
+                paused |= walker.transform.position.x == x;
+            }
+            Assert.False(paused);
+            Assert.InRange(walker.transform.position.x, -11f, 11f);
+        }
+
+        [Fact]
         public void TheTargetAppearsOnceWearingThePreviewAndCanEscape()
         {
             var host = StartRound();
@@ -158,12 +188,26 @@ namespace Tests
             Assert.Equal(0f, Time.timeScale);
         }
 
+        private static CharacterController Bystander() => Crowd().FirstOrDefault(c => c.CompareTag("Character")
+            && c.characterMovement.enabled && c.transform.position.x > -6 && c.transform.position.x < 6);
+
+        private static int Blood() => Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "Blood(Clone)");
+
         [Fact]
         public void ShootingABystanderLoses()
         {
             var host = StartRound();
-            Shoot(host, () => Crowd().FirstOrDefault(c => c.CompareTag("Character") && c.transform.position.x > -6 && c.transform.position.x < 6));
-            Assert.NotNull(Object.FindObjectsOfType<ParticleSystem>().FirstOrDefault(p => p.name == "Blood(Clone)"));
+            Shoot(host, Bystander);
+            Assert.Equal(1, Blood());
+            // A second shot during the slow motion, at any bystander in the close-up, is not taken.
+            int next = 0;
+            Shoot(host, () =>
+            {
+                var living = Crowd().Where(c => c.characterMovement.enabled).ToArray();
+                return living[next++ % living.Length];
+            });
+            Assert.Equal(MenuState.GameRun, References.instance.menuManager.MenuState);
+            Assert.Equal(1, Blood());
             host.Wait(6.5f);
             var refs = References.instance;
             Assert.Equal(MenuState.GameOver, refs.menuManager.MenuState);
@@ -180,6 +224,11 @@ namespace Tests
             Assert.Equal(MenuState.GameOver, References.instance.menuManager.MenuState);
             Assert.Equal("Target <color=\"red\">escaped</color>!!!\nWE ARE DOOMED", References.instance.overMessage.text);
             Assert.False(LevelSpawner.instance.timerText.enabled);
+            // Once the round is over a shot is not taken.
+            Shoot(host, Bystander);
+            host.Wait(2f);
+            Assert.Equal((0, 1f), (Blood(), Time.timeScale));
+            Assert.StartsWith("Target", References.instance.overMessage.text);
         }
 
         [Fact]

@@ -80,6 +80,10 @@ namespace Tests
             zoom.Apply(0.5f);
             Assert.Equal(-4f, camera.position.z, 4);
             zoom.Apply(5f);
+            // A step out from the start of the curve has nowhere to go.
+            zoom.StepOut();
+            zoom.Apply(0f);
+            Assert.Equal(-10f, camera.position.z, 4);
             zoom.StepIn();
             zoom.Apply(0f);
             Assert.Equal(-8f, camera.position.z, 4);
@@ -206,7 +210,7 @@ namespace Tests
         [Fact]
         public void FaderAndWipeRunTheirCurvesInAndOut()
         {
-            var (image, fader, top, bottom, wipe) = Scene(() =>
+            var (image, fader, top, bottom, wipe, topWipe) = Scene(() =>
             {
                 var faded = Scenes.Ui<Image>("Faded");
                 var canvas = Scenes.Create("Canvas", null, default, typeof(RectTransform)).transform;
@@ -214,15 +218,18 @@ namespace Tests
                 up.transform.localPosition = new Vector3(0, 100, 0);
                 var down = Scenes.Ui<Image>("Bottom", canvas);
                 return (faded, Scenes.Add<ImageFader>("Fader").Set("image", faded).Set("curve", AnimationCurve.Linear(0, 0, 1, 1)).Set("fadeAtStart", true),
-                    up, down, Scenes.Add<ImageWipe>("Wipe").Set("images", new List<Image> { up, down }).Set("curve", AnimationCurve.Linear(0, 0, 1, 1)));
+                    up, down, Scenes.Add<ImageWipe>("Wipe").Set("images", new List<Image> { up, down }).Set("curve", AnimationCurve.Linear(0, 0, 1, 1)),
+                    Scenes.Add<ImageWipe>("Top Wipe").Set("type", 0).Set("images", new List<Image> { Scenes.Ui<Image>("Lid", canvas) })
+                        .Set("curve", AnimationCurve.Linear(0, 0, 1, 1)));
             });
+            topWipe.WipeIn();
             Assert.Equal((-200f, 200f), (top.rectTransform.anchoredPosition.y, bottom.rectTransform.anchoredPosition.y));
             wipe.WipeIn();
             Engine.Run(0.5f);
             Assert.Equal(0.5f, image.color.a, 1);
             Assert.True(fader.IsTransitioning());
             Engine.Run(0.6f);
-            Assert.False(fader.IsTransitioning() || wipe.IsTransitioning());
+            Assert.False(fader.IsTransitioning() || wipe.IsTransitioning() || topWipe.IsTransitioning());
             Assert.Equal((-100f, 100f), (top.rectTransform.anchoredPosition.y, bottom.rectTransform.anchoredPosition.y));
             fader.FadeOut();
             wipe.WipeOut();
@@ -330,16 +337,16 @@ namespace Tests
             Assert.Equal(5f, bullet.transform.position.z, 3);
             bullet.SendMessage("OnTriggerEnter", physic.GetComponent<Collider>());
             plain.SendMessage("OnTriggerEnter", physic.GetComponent<Collider>());
-            Engine.Run(1f);
+            Engine.Run(0.4f);
             Assert.True(impact.activeSelf);
             Assert.False(graphic.activeSelf || physic.activeSelf);
             Assert.Equal(5f, bullet.transform.position.z, 3);
             // A plain bullet has no hit behaviour of its own: it flies on.
-            Assert.Equal(15f, plain.transform.position.z, 3);
-            bullet.Initialize();
+            Assert.Equal(9f, plain.transform.position.z, 3);
+            // Once the impact has played, the bullet is reset and flies on.
+            Engine.Run(0.6f);
             Assert.True(graphic.activeSelf && physic.activeSelf && !impact.activeSelf);
-            Engine.Run(0.5f);
-            Assert.Equal(10f, bullet.transform.position.z, 3);
+            Assert.InRange(bullet.transform.position.z, 6f, 11f);
         }
     }
 }

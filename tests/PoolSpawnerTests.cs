@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using PelraRen.Pool;
 using PelraRen.Pool.Test;
 using PelraRen.Spawner.Test;
 using PelraRen.Ux;
@@ -59,6 +60,22 @@ namespace Tests
             var handedOut = Enumerable.Range(0, 5).Select(_ => pool.Get()).ToList();
             Assert.Equal(items.OrderBy(i => i.name), handedOut.OrderBy(i => i.name));
             Assert.NotEqual(items, handedOut);
+        }
+
+        [Fact]
+        public void ABasePoolFillsAndClearsOnlyWhatIsUnderIt()
+        {
+            APool pool = null;
+            new Host(() =>
+            {
+                pool = Scenes.Add<APool>("Pool");
+                var box = Scenes.Add<InitializeObject>("Box", pool.transform);
+                Scenes.Add<InitializeObject>("Lid", box.transform);
+            });
+            pool.Fill();
+            Assert.DoesNotContain(Enumerable.Range(0, 6).Select(pool.Get), item => item.gameObject == pool.gameObject);
+            pool.Clear();
+            Assert.Equal(0, pool.transform.childCount);
         }
 
         [Fact]

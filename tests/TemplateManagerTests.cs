@@ -131,7 +131,7 @@ namespace Tests
         private static readonly List<KeyCode> Keys = "ABCDEFGHIJKLMN".Select(c => (KeyCode)System.Enum.Parse(typeof(KeyCode), c.ToString()))
             .Concat(new[] { KeyCode.Alpha1, KeyCode.Keypad3, KeyCode.Period, KeyCode.Exclaim, KeyCode.Space, KeyCode.Backspace, KeyCode.End }).ToList();
 
-        private static (Host, VirtualKeyboard) Keyboard()
+        private static (Host, VirtualKeyboard) Keyboard(List<KeyCode> keys = null)
         {
             VirtualKeyboard keyboard = null;
             var host = new Host(() =>
@@ -147,7 +147,7 @@ namespace Tests
                         .Set("nickname", Text("Nickname")).Set("score", Text("Score")).Set("seconds", Text("Seconds"))
                         .Set("uiButtonToClone", key.GetComponent<UIButton>())
                         .Set("gunSightToClone", Engine.Prefab(Scenes.Create("Sight", null, default, typeof(RectTransform))).transform)
-                        .Set("buttonKeyCodes", Keys);
+                        .Set("buttonKeyCodes", keys ?? Keys);
                     screen.virtualKeyboard = keyboard;
                     return screen;
                 });
@@ -207,6 +207,16 @@ namespace Tests
         }
 
         [Fact]
+        public void VirtualKeyboardIgnoresAClickOnAnEmptyCellOfThePartialLastRow()
+        {
+            var (_, keyboard) = Keyboard(Keys.Append(KeyCode.R).ToList());
+            keyboard.MoveHorizontal(1);
+            for (int i = 0; i < 3; i++) keyboard.MoveVertical(1);
+            keyboard.Click();
+            Assert.Equal("", keyboard.NickName);
+        }
+
+        [Fact]
         public void VirtualKeyboardSubmitsWhenTheCountdownRunsOut()
         {
             var (_, keyboard) = Keyboard();
@@ -262,6 +272,8 @@ namespace Tests
             });
             Assert.Single(Object.FindObjectsOfType<GameManager>());
             host.Wait(1f);
+            // A duplicate that wakes later removes itself without initializing the scene again.
+            Scenes.Add<GameManager>("Game Loaded Again");
             Assert.Equal(1f, time.Time, 2);
             host.Press(KeyCode.R);
             Assert.InRange(time.Time, 0f, 0.04f);

@@ -45,10 +45,9 @@ namespace PelraRen.Template
 			else
 			{
 				DestroyImmediate(this);
+				return;
 			}
 
-			// Also runs on a destroyed duplicate, so Activate touches the shared inputs and UIs
-			// again.
 			Initialize();
 		}
 

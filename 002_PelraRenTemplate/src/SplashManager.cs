@@ -44,9 +44,9 @@ namespace PelraRen.Template
 			}
 			else
 			{
-				// Only this component is removed; the asserts and Initialize still run on the
-				// duplicate.
+				// Only this component is removed, and the duplicate stops there.
 				DestroyImmediate(this);
+				return;
 			}
 
 			NoDebug.Assert(this.canvas != null, "Missing canvas reference");

@@ -126,9 +126,11 @@ namespace PelraRen.Template
 		public void Click()
 		{
 			// Row-major index that matches ArrangeButtons; on a partial last row, a column with no
-			// button gives an out-of-range index.
+			// button has nothing to press.
 			int index = actualRow * columnNumber + actualColumn;
-			
+			if (index >= buttons.Count)
+				return;
+
 			UIButton button = buttons[index];
 			Click(button.keyCode);
 		}

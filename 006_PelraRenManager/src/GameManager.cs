@@ -10,8 +10,7 @@ namespace PelraRen.Manager {
     protected AButton restart;
 
     /// <summary>
-    /// Keeps one instance across scenes. A later duplicate destroys its own object, and Initialize
-    /// still runs on it.
+    /// Keeps one instance across scenes. A later duplicate destroys its own object and stops there.
     /// </summary>
     protected virtual void Awake() {
       if (instance == null) {
@@ -19,6 +18,7 @@ namespace PelraRen.Manager {
       }
       else {
         DestroyImmediate(gameObject);
+        return;
       }
       DontDestroyOnLoad(this);
       Initialize();

@@ -109,8 +109,9 @@ namespace PelraRen.Pool
 
             for (int i = 0; i < children.Length; i++)
             {
-                // Skips the pool's own transform so its own GameObject is not destroyed.
-                if (children[i].transform != transform)
+                // Skips the pool's own transform so its own GameObject is not destroyed, and what
+                // went with an object already destroyed.
+                if (children[i] != null && children[i].transform != transform)
                 {
                     DestroyImmediate(children[i].gameObject);
                 }
@@ -129,13 +130,16 @@ namespace PelraRen.Pool
         public virtual void Fill()
         {
             CreateAndClear();
-            // Collects every component found, including this object's own and those on inactive
-            // children.
+            // Collects every component found on the children, inactive ones included, but none of
+            // the pool's own object.
             var children = GetComponentsInChildren<Component>(true);
 
             for (int i = 0; i < children.Length; i++)
             {
-                poolObjects.Add(children[i]);
+                if (children[i].transform != transform)
+                {
+                    poolObjects.Add(children[i]);
+                }
             }
         }
     }

@@ -25,7 +25,9 @@ namespace PelraRen.Ux
         {
             base.Set(value);
 
-            plus.gameObject.SetActive(value > icons.Count);
+            // Unset only when the editor resets a new component.
+            if (plus != null)
+                plus.gameObject.SetActive(value > icons.Count);
         }
     }
 }

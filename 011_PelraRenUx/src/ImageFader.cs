@@ -75,7 +75,9 @@ namespace PelraRen.Ux
 
         private void Reset()
         {
-            image.color = originalColor;
+            // The editor also sends Reset to a new component, before an image is set.
+            if (image != null)
+                image.color = originalColor;
         }
 
         private void SetReference()

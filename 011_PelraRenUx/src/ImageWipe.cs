@@ -49,6 +49,12 @@ namespace PelraRen.Ux
         /// </summary>
         public void Reset()
         {
+            // The editor also sends Reset to a new component, whose list is still empty.
+            if (images.Count == 0)
+            {
+                return;
+            }
+
             Vector2 anchoredPosition = Vector2.zero;
             anchoredPosition.x = 0;
             anchoredPosition.y = startLocalPosition.y * -2f;
@@ -95,6 +101,11 @@ namespace PelraRen.Ux
                     lerpPosition = Vector2.Lerp(startAnchoredPosition, endAnchoredPosition, 0f);
                     transitioning = false;
                 }
+            }
+            else if (state == TransitionState.In ? timer >= curveDuration : timer <= 0f)
+            {
+                // Top and Bottom run the whole curve: In stops at its end, Out back at its start.
+                transitioning = false;
             }
 
             images[0].rectTransform.anchoredPosition = lerpPosition;

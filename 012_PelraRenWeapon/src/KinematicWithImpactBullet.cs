@@ -52,6 +52,9 @@ namespace PelraRen.Weapon {
 
             impact.SetActive(true);
             yield return new WaitForSeconds(impactDuration);
+
+            // The impact has played: hide it and make the bullet ready to fly again.
+            Initialize();
         }
 
         /// <summary>

@@ -26,7 +26,9 @@ namespace LostAndFound
         {
             target.transform.position = Input.mousePosition;
 
-            if (InputManager.instance.fireButton.GetDown())
+            // One shot per round: none once a shot has been taken or the round is over.
+            if (InputManager.instance.fireButton.GetDown() && !LevelSpawner.instance.shoted
+                && References.instance.menuManager.MenuState != MenuState.GameOver)
             {
                 RaycastHit hit;
                 // Rays longer than 100 units hit nothing.

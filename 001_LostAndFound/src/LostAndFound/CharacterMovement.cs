@@ -46,7 +46,7 @@ namespace LostAndFound
             speed = newSpeed;
 
             // A nonzero preset direction is kept. Backward walkers start at the curve's end so
-            // they cross in the other direction.
+            // they cross in the other direction, whether preset or picked.
             if (forward == 0)
             {
                 if (Random.Range(0, 1f) < 0.5f)
@@ -59,6 +59,10 @@ namespace LostAndFound
                     forward = -1;
                     moveTimer = movementCurve.Duration;
                 }
+            }
+            else
+            {
+                moveTimer = forward > 0 ? 0 : movementCurve.Duration;
             }
 
             checkTimer = Random.Range(0.5f, 1.5f);
@@ -97,6 +101,11 @@ namespace LostAndFound
                 // The next check waits three times the pause, so pauses cannot follow back to
                 // back.
                 checkTimer = idleTimer * 3;
+            }
+            else if (checkTimer < 0)
+            {
+                // A failed roll waits for the next check, as long as the first one.
+                checkTimer = Random.Range(0.5f, 1.5f);
             }
         }
 

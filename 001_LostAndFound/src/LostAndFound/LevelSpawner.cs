@@ -319,6 +319,11 @@ namespace LostAndFound
             var newBody = bodys[Random.Range(0, 5) + (number * 5)];
             var newLegs = legs[Random.Range(0, 5) + (number * 5)];
 
+            // A bystander never wears the target's whole look: a match takes other legs from the
+            // same block, which otherLegs holds at the same place less the target's.
+            if (newHead == heads[selectedHead] && newBody == bodys[selectedBody] && newLegs == legs[selectedLeg])
+                newLegs = legs[otherLegs[Random.Range(0, 4) + (number * 5)]];
+
             var hRenderer = (SkinnedMeshRenderer)newCharacter.head;
             var bRenderer = (SkinnedMeshRenderer)newCharacter.body;
             var lRenderer = (SkinnedMeshRenderer)newCharacter.legs;

@@ -41,13 +41,12 @@ namespace PelraRen.Effect.Camera
       switch (zoomType)
       {
         case ZoomType.TimeIn:
-        case ZoomType.StepIn:
           timer = 0f;
           break;
 
         case ZoomType.TimeOut:
-        case ZoomType.StepOut:
-          // Zooming out starts from the end of the curve and runs back toward zero.
+          // Zooming out starts from the end of the curve and runs back toward zero. A step zoom
+          // starts from where the camera is.
           timer = curveNormalized.Duration;
           break;
       }
