@@ -52,18 +52,14 @@ namespace LostAndFound
                 if (Random.Range(0, 1f) < 0.5f)
                 {
                     forward = 1;
-                    moveTimer = 0;
                 }
                 else
                 {
                     forward = -1;
-                    moveTimer = movementCurve.Duration;
                 }
             }
-            else
-            {
-                moveTimer = forward > 0 ? 0 : movementCurve.Duration;
-            }
+
+            moveTimer = forward > 0 ? 0 : movementCurve.Duration;
 
             checkTimer = Random.Range(0.5f, 1.5f);
             idleTimer = 0;
