@@ -42,10 +42,10 @@ namespace LostAndFound
 
                     // The target tag means the wanted character was hit, which wins; the Character
                     // tag marks a bystander, which loses.
-                    var isIdiot = tag.Equals(CharacterController.Target);
-                    var isTarget = tag.Equals("Character");
+                    var isTarget = tag.Equals(CharacterController.Target);
+                    var isBystander = tag.Equals("Character");
 
-                    if (isIdiot || isTarget)
+                    if (isTarget || isBystander)
                     {
                         References.instance.gunShot.Play();
                         References.instance.screamers.Play();
@@ -54,15 +54,15 @@ namespace LostAndFound
                         // Setting shoted stops the countdown and target spawning so a shot cannot
                         // also end in a timeout.
                         LevelSpawner.instance.shoted = true;
-                        CharacterController target = hit.collider.transform.parent.parent.parent.parent.GetComponent<CharacterController>();
+                        CharacterController hitCharacter = hit.collider.transform.parent.parent.parent.parent.GetComponent<CharacterController>();
 
-                        if (isTarget)
+                        if (isBystander)
                         {
-                            StartCoroutine(GameOver(target));
+                            StartCoroutine(GameOver(hitCharacter));
                         }
                         else
                         {
-                            StartCoroutine(GameWin(target));
+                            StartCoroutine(GameWin(hitCharacter));
                         }
                     }
                 }
@@ -116,18 +116,18 @@ namespace LostAndFound
         /// <summary>
         /// Same sequence as a win, with blood at the hit character and the game-over menu.
         /// </summary>
-        private IEnumerator GameOver(CharacterController target)
+        private IEnumerator GameOver(CharacterController bystander)
         {
             CameraTilt.instance.enabled = false;
             var oldTransform = mainCamera.transform;
 
-            target.Death();
+            bystander.Death();
             Time.timeScale = 0.25f;
-            mainCamera.transform.LookAt(target.transform);
+            mainCamera.transform.LookAt(bystander.transform);
             mainCamera.fieldOfView = fov * 0.3f;
 
             var bloodSplash = Instantiate(References.instance.blood);
-            bloodSplash.transform.parent = target.transform;
+            bloodSplash.transform.parent = bystander.transform;
             // Vector3.back sets the splash one unit behind the character's origin in its local
             // space.
             bloodSplash.transform.localPosition = Vector3.back;
