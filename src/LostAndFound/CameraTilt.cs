@@ -32,15 +32,15 @@ namespace LostAndFound
         {
             // Normalised mouse X: 0 at the left edge, 1 at the right. Width is read once in Awake,
             // so a later resize skews the mapping.
-            float mousePosition = Input.mousePosition.x / width;
-            var xE = baseEuler;
-            xE.y = minMaxEuler.x;
-            var yE = baseEuler;
-            yE.y = minMaxEuler.y;
+            float mouseX = Input.mousePosition.x / width;
+            var minEuler = baseEuler;
+            minEuler.y = minMaxEuler.x;
+            var maxEuler = baseEuler;
+            maxEuler.y = minMaxEuler.y;
 
             // With min/max (-10, 10) and the mouse at mid-screen, yaw is 0. Lerp clamps, so a
             // cursor off-screen stays at the limits.
-            var newEulers = Vector3.Lerp(xE, yE, mousePosition);
+            var newEulers = Vector3.Lerp(minEuler, maxEuler, mouseX);
             mainCamera.transform.rotation = Quaternion.Euler(newEulers);
         }
     }

@@ -30,12 +30,12 @@ namespace LostAndFound
                 timer = 0;
             }
 
-            var xE = Vector3.zero;
-            xE.y = minMaxEuler.x;
-            var yE = Vector3.zero;
-            yE.y = minMaxEuler.y;
+            var minEuler = Vector3.zero;
+            minEuler.y = minMaxEuler.x;
+            var maxEuler = Vector3.zero;
+            maxEuler.y = minMaxEuler.y;
 
-            var newEulers = Vector3.Lerp(xE, yE, timer);
+            var newEulers = Vector3.Lerp(minEuler, maxEuler, timer);
             target.transform.localRotation = Quaternion.Euler(newEulers);
         }
     }
