@@ -32,9 +32,9 @@ namespace LostAndFound
         {
             // Each part is found by its tag among the graphic's renderers; First throws if a part
             // with that tag is absent, so the graphic must be parented before this runs.
-            head = graphicRoot.GetComponentsInChildren<Renderer>().ToList().Where(m => m.gameObject.tag.Equals(Head)).First();
-            body = graphicRoot.GetComponentsInChildren<Renderer>().ToList().Where(m => m.gameObject.tag.Equals(Body)).First();
-            legs = graphicRoot.GetComponentsInChildren<Renderer>().ToList().Where(m => m.gameObject.tag.Equals(Legs)).First();
+            head = graphicRoot.GetComponentsInChildren<Renderer>().Where(m => m.gameObject.tag.Equals(Head)).First();
+            body = graphicRoot.GetComponentsInChildren<Renderer>().Where(m => m.gameObject.tag.Equals(Body)).First();
+            legs = graphicRoot.GetComponentsInChildren<Renderer>().Where(m => m.gameObject.tag.Equals(Legs)).First();
             // The true argument also finds an Animator on an inactive child.
             animator = graphicRoot.GetComponentInChildren<Animator>(true);
 

@@ -17,7 +17,7 @@ namespace LostAndFound
             get
             {
                 // Idle when the last step did not change X or a pause is running.
-                return previuosDirection == target.position.x || idleTimer > 0;
+                return previousX == target.position.x || idleTimer > 0;
             }
         }
 
@@ -32,7 +32,7 @@ namespace LostAndFound
         private float moveTimer;
         private float idleTimer;
         private float checkTimer;
-        private float previuosDirection;
+        private float previousX;
         AnimationCurveNormalized movementCurve;
 
         public void Initialize()
@@ -42,8 +42,7 @@ namespace LostAndFound
             movementCurve.Initialize();
             // Each character gets its own speed, from 60% to 140% of the configured value; 1 gives
             // anything from 0.6 to 1.4.
-            var newSpeed = Random.Range(speed * 0.6f, speed * 1.4f);
-            speed = newSpeed;
+            speed = Random.Range(speed * 0.6f, speed * 1.4f);
 
             // A nonzero preset direction is kept. Backward walkers start at the curve's end so
             // they cross in the other direction, whether preset or picked.
@@ -111,7 +110,7 @@ namespace LostAndFound
                 return;
 
             // Faces +X or -X by comparing the new position with the previous one.
-            if (previuosDirection < target.position.x)
+            if (previousX < target.position.x)
             {
                 target.transform.rotation = Quaternion.Euler(Vector3.up * 90);
             }
@@ -125,7 +124,7 @@ namespace LostAndFound
         {
             // The previous X is stored before moving so IsIdle and Rotate can tell the direction
             // of travel.
-            previuosDirection = target.position.x;
+            previousX = target.position.x;
             var position = target.position;
             position.x = movementCurve.Evaluate(moveTimer);
             target.position = position;
