@@ -86,12 +86,12 @@ namespace LostAndFound
         /// Fills the list with every mesh index and picks one index for the target from a half of
         /// the list chosen by targetCharacterIndex.
         /// </summary>
-        private void CreateAndSelectCharacters(List<int> targetList, out int targetIndex, int meshCount)
+        private void CreateAndSelectCharacters(List<int> otherParts, out int targetIndex, int meshCount)
         {
-            targetList.Clear();
+            otherParts.Clear();
             for (int i = 0; i < meshCount; i++)
             {
-                targetList.Add(i);
+                otherParts.Add(i);
             }
 
             if (targetCharacterIndex == 0) // idiot choice
@@ -99,14 +99,14 @@ namespace LostAndFound
                 // With 10 meshes, prefab 0 picks from 0-4 and any other prefab from 5-9. This
                 // matches Spawn, which gives prefab n meshes n*5 to n*5+4, only when there are two
                 // prefabs with five meshes each.
-                targetIndex = Random.Range(0, (int)(targetList.Count * 0.5f));
+                targetIndex = Random.Range(0, (int)(otherParts.Count * 0.5f));
             }
             else // maximum fascism choice
             {
-                targetIndex = Random.Range((int)(targetList.Count * 0.5f), targetList.Count);
+                targetIndex = Random.Range((int)(otherParts.Count * 0.5f), otherParts.Count);
             }
 
-            targetList.RemoveAt(targetIndex);
+            otherParts.RemoveAt(targetIndex);
         }
 
         /// <summary>
@@ -117,13 +117,13 @@ namespace LostAndFound
         {
             deeps = new List<float>();
             deeps.Clear();
-            float id = 1f / deepsCount;
+            float step = 1f / deepsCount;
 
             for (int i = 0; i < deepsCount; i++)
             {
                 // The bounds are truncated to ints before stepping, then scaled by 0.1; bounds (0,
                 // 50) with 25 steps give 0, 0.2, ... 4.8.
-                float deep = ((int)minMaxDeep.x + ((int)minMaxDeep.y - (int)minMaxDeep.x) * id * i) * 0.1f;
+                float deep = ((int)minMaxDeep.x + ((int)minMaxDeep.y - (int)minMaxDeep.x) * step * i) * 0.1f;
                 deeps.Add(deep);
             }
 
@@ -187,13 +187,10 @@ namespace LostAndFound
 
             // Formats the remaining time; 12.345 s shows as 00:12:345. A negative time gives
             // negative fields.
-            int miliseconds = (int)((countdownTimer * 1000)) % 1000;
-            float fSeconds = countdownTimer / 1f;
-            int seconds = ((int)fSeconds);
+            int milliseconds = (int)(countdownTimer * 1000) % 1000;
+            int seconds = (int)countdownTimer;
 
-            string countDown = "00:" + seconds.ToString("00") + ":" + miliseconds.ToString("000");
-
-            timerText.text = countDown;
+            timerText.text = "00:" + seconds.ToString("00") + ":" + milliseconds.ToString("000");
             if (spawnTimer > 0)
             {
                 spawnTimer -= Time.deltaTime;
@@ -230,7 +227,7 @@ namespace LostAndFound
         {
             CharacterController newCharacter = Instantiate(characterPrefab);
             newCharacter.name = characterPrefab.name + " (target)";
-            newCharacter.tag = "Target";
+            newCharacter.tag = CharacterController.Target;
 
             var newGraphic = Instantiate(characterPrefabs[targetCharacterIndex]);
             newGraphic.transform.parent = newCharacter.graphicRoot.transform;
@@ -298,15 +295,15 @@ namespace LostAndFound
         /// <summary>
         /// The argument is a depth used both as the Z offset and in the name.
         /// </summary>
-        public void Spawn(float index)
+        public void Spawn(float depth)
         {
             CharacterController newCharacter = Instantiate(characterPrefab);
-            newCharacter.name = characterPrefab.name + " (" + index + ")";
-            var number = Random.Range(0, characterPrefabs.Count);
-            var newGraphic = Instantiate(characterPrefabs[number]);
+            newCharacter.name = characterPrefab.name + " (" + depth + ")";
+            var prefabIndex = Random.Range(0, characterPrefabs.Count);
+            var newGraphic = Instantiate(characterPrefabs[prefabIndex]);
             newGraphic.transform.parent = newCharacter.graphicRoot.transform;
             newGraphic.transform.localPosition = Vector3.zero;
-            var newLocalPosition = Vector3.forward * index;
+            var newLocalPosition = Vector3.forward * depth;
             newCharacter.transform.parent = characterParent;
             newCharacter.transform.localPosition = newLocalPosition;
 
@@ -315,14 +312,14 @@ namespace LostAndFound
 
             // Each prefab owns a block of five meshes per part; prefab n uses n*5 to n*5+4, so
             // every mesh list needs five entries per prefab.
-            var newHead = heads[Random.Range(0, 5) + (number * 5)];
-            var newBody = bodys[Random.Range(0, 5) + (number * 5)];
-            var newLegs = legs[Random.Range(0, 5) + (number * 5)];
+            var newHead = heads[Random.Range(0, 5) + (prefabIndex * 5)];
+            var newBody = bodys[Random.Range(0, 5) + (prefabIndex * 5)];
+            var newLegs = legs[Random.Range(0, 5) + (prefabIndex * 5)];
 
             // A bystander never wears the target's whole look: a match takes other legs from the
             // same block, which otherLegs holds at the same place less the target's.
             if (newHead == heads[selectedHead] && newBody == bodys[selectedBody] && newLegs == legs[selectedLeg])
-                newLegs = legs[otherLegs[Random.Range(0, 4) + (number * 5)]];
+                newLegs = legs[otherLegs[Random.Range(0, 4) + (prefabIndex * 5)]];
 
             var hRenderer = (SkinnedMeshRenderer)newCharacter.head;
             var bRenderer = (SkinnedMeshRenderer)newCharacter.body;
