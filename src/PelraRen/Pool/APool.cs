@@ -42,11 +42,11 @@ namespace PelraRen.Pool
             // shuffleTimes 5, slots 0,1,2,0,1 are each swapped with a random slot.
             for (int j = 0; j < shuffleTimes; j++)
             {
-                var swapping = j % poolObjects.Count;
-                var x = poolObjects[swapping];
-                var like_its_hot = Random.Range(0, poolObjects.Count);
-                poolObjects[swapping] = poolObjects[like_its_hot];
-                poolObjects[like_its_hot] = x;
+                var slot = j % poolObjects.Count;
+                var swapped = poolObjects[slot];
+                var randomSlot = Random.Range(0, poolObjects.Count);
+                poolObjects[slot] = poolObjects[randomSlot];
+                poolObjects[randomSlot] = swapped;
             }
         }
 

@@ -10,11 +10,11 @@ namespace PelraRen.Pool.Test
 
         protected override void DeleteChildren()
         {
-            InitializeObject[] c = GetComponentsInChildren<InitializeObject>(true);
+            InitializeObject[] children = GetComponentsInChildren<InitializeObject>(true);
 
-            foreach (InitializeObject t in c)
+            foreach (InitializeObject child in children)
             {
-                DestroyImmediate(t.gameObject);
+                DestroyImmediate(child.gameObject);
             }
         }
 
@@ -26,11 +26,11 @@ namespace PelraRen.Pool.Test
         {
             CreateAndClear();
 
-            InitializeObject[] i = GetComponentsInChildren<InitializeObject>(true);
+            InitializeObject[] items = GetComponentsInChildren<InitializeObject>(true);
 
-            for (int c = 0; c < i.Length; c++)
+            for (int i = 0; i < items.Length; i++)
             {
-                poolObjects.Add(i[c]);
+                poolObjects.Add(items[i]);
             }
         }
 
@@ -40,31 +40,31 @@ namespace PelraRen.Pool.Test
         /// </summary>
         public override void Populate()
         {
-            for (int c = 0; c < times; c++)
+            for (int copy = 0; copy < times; copy++)
             {
                 for (int i = 0; i < objectsToClone.Count; i++)
                 {
-                    string n = objectsToClone[i].name;
+                    string cloneName = objectsToClone[i].name;
 
                     // Strips a trailing "(0)" so a template named "Box (0)" becomes "Box (2)"
                     // rather than "Box (0) (2)".
-                    if (n.EndsWith("(0)"))
+                    if (cloneName.EndsWith("(0)"))
                     {
-                        n = n.Substring(0, n.Length - 3).TrimEnd();
+                        cloneName = cloneName.Substring(0, cloneName.Length - 3).TrimEnd();
                     }
 
-                    n += " (" + c + ")";
+                    cloneName += " (" + copy + ")";
 
                     // The template needs an InitializeObject component; otherwise GetComponent
                     // returns null and Instantiate fails.
-                    InitializeObject s = Instantiate<InitializeObject>(objectsToClone[i].GetComponent<InitializeObject>(), transform);
+                    InitializeObject clone = Instantiate(objectsToClone[i].GetComponent<InitializeObject>(), transform);
 
-                    s.name = n;
+                    clone.name = cloneName;
                     // Called right after creation so every pooled copy is initialized before it
                     // can be handed out.
-                    s.Initialize();
+                    clone.Initialize();
 
-                    poolObjects.Add(s);
+                    poolObjects.Add(clone);
                 }
             }
         }
