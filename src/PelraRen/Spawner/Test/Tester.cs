@@ -29,20 +29,20 @@ namespace PelraRen.Spawner.Test
 
 			// The test assumes spawnedParentTransformUp is the initializableSpawner's
 			// spawnedParentTo; otherwise the lookup returns null.
-			var randomOffsetApplied = Vector3.zero;
-			initializableSpawner.Spawn (randomOffsetApplied);
+			var appliedOffset = Vector3.zero;
+			initializableSpawner.Spawn (appliedOffset);
 			item = spawnedParentTransformUp.GetComponentInChildren<Initializable> ();
 			NoDebug.Assert (item != null, "Spawned object is not right parented");
-			NoDebug.Assert (item.transform.localPosition.Equals (randomOffsetApplied), "Spawned object has local position: " + item.transform.localPosition + " instead of: " + randomOffsetApplied);
+			NoDebug.Assert (item.transform.localPosition.Equals (appliedOffset), "Spawned object has local position: " + item.transform.localPosition + " instead of: " + appliedOffset);
 			// Putting the item back reparents it to the pool, so the next lookup finds only the
 			// newly spawned item.
 			initializableSpawner.itemsPool.Put (item);
 
-			randomOffsetApplied = Vector3.left * 3;
-			initializableSpawner.Spawn (randomOffsetApplied);
+			appliedOffset = Vector3.left * 3;
+			initializableSpawner.Spawn (appliedOffset);
 			item = spawnedParentTransformUp.GetComponentInChildren<Initializable> ();
 			NoDebug.Assert (item != null, "Spawned object is not right parented");
-			NoDebug.Assert (item.transform.localPosition.Equals (randomOffsetApplied), "Spawned object has local position: " + item.transform.localPosition + " instead of: " + randomOffsetApplied);
+			NoDebug.Assert (item.transform.localPosition.Equals (appliedOffset), "Spawned object has local position: " + item.transform.localPosition + " instead of: " + appliedOffset);
 			initializableSpawner.itemsPool.Put (item);
 
 			// Two spawns above; this assumes nothing else has spawned from this spawner since its
