@@ -6,6 +6,6 @@ namespace PelraRen.Energy
 		/// Positive amounts refill and negative amounts drain; the implementer keeps the result in
 		/// range.
 		/// </summary>
-		void Modify(float ammount);
+		void Modify(float amount);
 	}
 }
