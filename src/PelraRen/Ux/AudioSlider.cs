@@ -22,7 +22,7 @@ namespace PelraRen.Ux
         private void Awake()
         {
             enableUpdate = false;
-            min = DbToGain(-80);
+            min = DbToGain(AudioMixerManager.MuteDb);
             max = DbToGain(0);
             slider.minValue = min;
             slider.maxValue = max;
@@ -114,7 +114,7 @@ namespace PelraRen.Ux
             // Log10(0) is negative infinity, so a gain of zero maps to -80 dB instead.
             if (db <= Mathf.NegativeInfinity)
             {
-                db = -80;
+                db = AudioMixerManager.MuteDb;
             }
 
             return db;
