@@ -20,9 +20,7 @@ namespace PelraRen.Ux
         /// </summary>
         private void Update()
         {
-            string text = actualEnergy.ToString();
-
-            energyText.Text = text;
+            energyText.Text = actualEnergy.ToString();
         }
     }
 }

@@ -47,16 +47,11 @@ namespace PelraRen.Effect.Camera
         case FollowType.SmoothDamp:
           // SmoothDamp reads its own frame time rather than dt, and a smoothTime of zero on an
           // axis leaves that axis to Unity's minimum smoothing.
-          var positionX = Mathf.SmoothDamp(targetCamera.position.x, position.x, ref velocity.x, smoothTime.x);
-          var positionY = Mathf.SmoothDamp(targetCamera.position.y, position.y, ref velocity.y, smoothTime.y);
-          var positionZ = Mathf.SmoothDamp(targetCamera.position.z, position.z, ref velocity.z, smoothTime.z);
-          var positionFollow = position;
+          position.x = Mathf.SmoothDamp(targetCamera.position.x, position.x, ref velocity.x, smoothTime.x);
+          position.y = Mathf.SmoothDamp(targetCamera.position.y, position.y, ref velocity.y, smoothTime.y);
+          position.z = Mathf.SmoothDamp(targetCamera.position.z, position.z, ref velocity.z, smoothTime.z);
 
-          positionFollow.x = positionX;
-          positionFollow.y = positionY;
-          positionFollow.z = positionZ;
-
-          targetCamera.position = positionFollow;
+          targetCamera.position = position;
           break;
       }
     }

@@ -124,22 +124,18 @@ namespace PelraRen.Effect.Camera
         return;
       }
 
-      var timerDt = 0f;
-
       // Step zooms add no time here; the timer moves only in Step, and Apply just clamps it and
       // applies the curve.
       switch (zoomType)
       {
         case ZoomType.TimeIn:
-          timerDt += dt;
+          timer += dt;
           break;
 
         case ZoomType.TimeOut:
-          timerDt -= dt;
+          timer -= dt;
           break;
       }
-
-      timer += timerDt;
 
       // Clamping to the range from 0 to Duration also ends play, so the ends of the curve stop the
       // zoom.
