@@ -151,9 +151,9 @@ namespace PelraRen.Manager {
       for (int i = 0; i < maxScoreEntry; i++) {
         scoreNameReference = string.Concat(scoreNamePrefix, i);
         scoreValueReference = string.Concat(scoreValuePrefix, i);
-        var value = PrefsUtility.GetString(scoreNameReference);
+        var playerName = PrefsUtility.GetString(scoreNameReference);
         var score = PrefsUtility.GetInt(scoreValueReference);
-        scoreboard += value + " : " + score + "\n"; 
+        scoreboard += playerName + " : " + score + "\n"; 
       }
       NoDebug.Log(scoreboard);
     }
