@@ -10,7 +10,7 @@ namespace LostAndFound
     /// The higher execution order makes this Awake run after References has set its instance, which
     /// is read here.
     /// </summary>
-    [DefaultExecutionOrder(100)]
+    [DefaultExecutionOrder((int)ExecutionOrder.Latest)]
     public class LostAndFoundManager : GameManagerExtension
     {
         private MenuManager menuManager;
