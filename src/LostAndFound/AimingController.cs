@@ -38,12 +38,12 @@ namespace LostAndFound
                 // role; any other hierarchy depth is ignored.
                 if (hit.collider?.transform?.parent?.parent?.parent?.parent != null)
                 {
-                    var tag = hit.collider?.transform?.parent?.parent?.parent?.parent?.tag;
+                    var hitTag = hit.collider?.transform?.parent?.parent?.parent?.parent?.tag;
 
                     // The target tag means the wanted character was hit, which wins; the Character
                     // tag marks a bystander, which loses.
-                    var isTarget = tag.Equals(CharacterController.Target);
-                    var isBystander = tag.Equals("Character");
+                    var isTarget = hitTag.Equals(CharacterController.Target);
+                    var isBystander = hitTag.Equals("Character");
 
                     if (isTarget || isBystander)
                     {
