@@ -25,12 +25,5 @@ namespace PelraRen.Utility
         {
             UnityEngine.Debug.Log(message);
         }
-
-        /// <summary>
-        /// Imported with using static by the camera effects; it holds nothing they call.
-        /// </summary>
-        public static class Cast
-        {
-        }
     }
 }

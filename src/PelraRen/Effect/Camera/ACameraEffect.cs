@@ -2,7 +2,6 @@ namespace PelraRen.Effect.Camera
 {
   using UnityEngine;
   using Utility;
-  using static Utility.NoDebug.Cast;
 
   /// <summary>
   /// Base for effects that move the camera transform assigned in the inspector.

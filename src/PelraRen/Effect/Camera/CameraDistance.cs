@@ -2,7 +2,6 @@ namespace PelraRen.Effect.Camera
 {
   using UnityEngine;
   using Utility;
-  using static Utility.NoDebug.Cast;
 
   public class CameraDistance : ACameraEffect
   {

@@ -2,7 +2,6 @@ namespace PelraRen.Effect.Camera
 {
   using UnityEngine;
   using Utility;
-  using static Utility.NoDebug.Cast;
 
   /// <summary>
   /// Moves the camera along z by a curve value added to its z at Awake, either over time or in
