@@ -10,7 +10,7 @@ namespace LostAndFound
     {
         public static CameraTilt instance;
 
-        [field: SerializeField] private Vector2 minMaxEuler = Vector2.zero;
+        [SerializeField] private Vector2 minMaxEuler = Vector2.zero;
         [SerializeField] private Camera mainCamera;
 
         private Vector3 baseEuler;
